@@ -1,0 +1,16 @@
+using UnityEngine;
+public class ForbiddenWordFilter : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+
+    void Update()
+    {
+
+    }
+
+}
