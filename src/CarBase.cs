@@ -220,7 +220,7 @@ public class CarBase : GameCtrlBase
   {
   }
 
-  public void SetUpCar(bool _isEnemy, bool _isBoss, bool _isSpEnemy, bool _isNPC, StCarInfo stCarInfo, CarBase.AIType type)
+  public void SetUpCar(bool _isEnemy=false, bool _isBoss=false, bool _isSpEnemy=false, bool _isNPC=false, StCarInfo stCarInfo=null, CarBase.AIType type=CarBase.AIType.Null)
   {
     this.isEnemy = _isEnemy;
     this.isBoss = _isBoss;

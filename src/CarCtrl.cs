@@ -407,7 +407,7 @@ public class CarCtrl : CarBase
         MainGameUICtrl.instance.isPause = false;
         Time.timeScale = 1.0f;
         MainGameUICtrl.instance["mask"].Set(false);
-        RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.TRUCK : RaceManager.FailedType.NORMAL;
+        RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.HPTruck : RaceManager.FailedType.HP;
         RaceManager.instance.RaceFailed();
         // Disables this script so the dead car takes no more input or physics updates.
         gameObject.GetComponent<CarCtrl>().enabled = false;

@@ -4,7 +4,6 @@
 
 *********************************************************/
 
-using DataAccessLayer;
 
 //--关卡配置表--
 [Table(tableName = TableName.st_map, database = DataBaseName.staticdb)]

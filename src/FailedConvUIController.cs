@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UI;
 using Random = UnityEngine.Random;
 using Object = System.Object;
 

@@ -31,14 +31,14 @@ class LocalDataBase
 	}
 	public static SqliteDatabase GetDatabase(DataBaseName dbName)
 	{
-		// Every value other than static_db maps to the dynamic database.
-		return dbName == DataBaseName.static_db ? Staticdb : Dynamicdb;
+		// Every value other than staticdb maps to the dynamic database.
+		return dbName == DataBaseName.staticdb ? Staticdb : Dynamicdb;
 	}
 	
 	public static string GetDatabaseName(DataBaseName dbName)
 	{
 		// These file names must stay identical to the ones opened in the getters above.
-		return dbName == DataBaseName.static_db ? "static_db.sqlite" : "dynamic_db.sqlite";
+		return dbName == DataBaseName.staticdb ? "static_db.sqlite" : "dynamic_db.sqlite";
 	}
 
 

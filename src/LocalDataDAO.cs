@@ -292,7 +292,7 @@ public static class LocalDataDAO
     /// </summary>
     /// <typeparam name="T"></typeparam>
     /// <param name="objs"></param>
-    public static void InsertObjects<T>(T[] objs)
+    public static void InsertObjects<T>(params T[] objs)
     {
         TableAttribute tableAttr = (TableAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(TableAttribute));
         DataBaseName databasename = tableAttr.database;
@@ -304,7 +304,7 @@ public static class LocalDataDAO
     /// </summary>
     /// <typeparam name="T"></typeparam>
     /// <param name="objs"></param>
-    public static void DeleteObjectsById<T>(T[] objs)
+    public static void DeleteObjectsById<T>(params T[] objs)
     {
         TableAttribute tableAttr = (TableAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(TableAttribute));
         DataBaseName databasename = tableAttr.database;
@@ -316,7 +316,7 @@ public static class LocalDataDAO
     /// </summary>
     /// <typeparam name="T"></typeparam>
     /// <param name="objs"></param>
-    public static void UpdateObjectsById<T>(T[] objs)
+    public static void UpdateObjectsById<T>(params T[] objs)
     {
         TableAttribute tableAttr = (TableAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(TableAttribute));
         DataBaseName databasename = tableAttr.database;

@@ -10,7 +10,7 @@ public class PurchaseBoxCtrl: GameCtrlBase {
     public static PurchaseBoxCtrl instance;
     private int index;
     private Action onPurchased;
-    public static GameObject OpenPurchaseBoxCtrl(GameObject _parent, int _index, Action _onPurchased, Action _onClose) {
+    public static GameObject OpenPurchaseBoxCtrl(GameObject _parent, int _index, Action _onPurchased = null, Action _onClose = null) {
         GameObject purchaseObj = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/PurchaseBox"));
         purchaseObj.name = "PurchaseBox";
         PurchaseBoxCtrl purchaseBox = purchaseObj.GetComponent<PurchaseBoxCtrl>();

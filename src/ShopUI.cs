@@ -88,7 +88,7 @@ public class ShopUI:GameCtrlBase
 		shopId=int.Parse(idArr[1]);
 		CostRMBConfirm(shopId,UpdateUIFortuneInfo);
 	}
-	public void CostRMBConfirm(int id,Action _onPurchesd){
+	public void CostRMBConfirm(int id,Action _onPurchesd = null){
 		string cost=string.Empty;
 		GameAudioManager.PlayAudio("ui_buy");
 		shopId=id;

@@ -213,7 +213,7 @@ public class UIManager : GameCtrlBase
     /// <param name="curPanel"></param>
     /// <param name="newPanelName"></param>
     /// <param name="action"></param>
-    public void ChangePanel(GameObject curPanel, string newPanelName, Action action)
+    public void ChangePanel(GameObject curPanel, string newPanelName, Action action = null)
     {
         // The outgoing panel must carry a GameCtrlBase, or this throws before the switch happens.
         curPanel.GetComponent<GameCtrlBase>().Dismiss();
@@ -272,7 +272,7 @@ public class UIManager : GameCtrlBase
     /// <summary>
     /// panel的TweenPosition动画
     /// </summary>
-    public static void PanelTweenPosition(GameObject panel, float time, Vector3 from, Vector3 to, Action action)
+    public static void PanelTweenPosition(GameObject panel, float time, Vector3 from, Vector3 to, Action action = null)
     {
         TweenPosition tweenPosition = UITweener.Begin<TweenPosition>(panel, time);
         tweenPosition.from =  from;
