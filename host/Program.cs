@@ -1,0 +1,84 @@
+// The start: plays the engine's part, loading scene 0 and running frames between typed lines.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        if (!string.IsNullOrEmpty(server))
+        {
+            PointServer(server.TrimEnd('/'));
+        }
+        Scenes.Register();
+        Play(Console.In);
+    }
+
+    static void PointServer(string url)
+    {
+        const string given = "http://gameapi.example";
+        WebService.fastRegisterUrl = WebService.fastRegisterUrl.Replace(given, url);
+        WebService.signUpUrl = WebService.signUpUrl.Replace(given, url);
+        WebService.signUpConfirmUrl = WebService.signUpConfirmUrl.Replace(given, url);
+        WebService.exchangeUrl = WebService.exchangeUrl.Replace(given, url);
+    }
+
+    // Loads scene 0, lets the logo play, then runs each line followed by a second of game time.
+    public static void Play(TextReader input)
+    {
+        Player.LoadLevel(0);
+        Player.Run(2f);
+        string line;
+        while ((line = input.ReadLine()) != null && line.Trim() != "quit")
+        {
+            string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                continue;
+            }
+            if (words[0] == "wait" && words.Length > 1)
+            {
+                Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                continue;
+            }
+            Do(words);
+            Player.Run(1f);
+        }
+        Player.Quit();
+    }
+
+    // A tap or a phone message (SendMessage; the engine reports a method with no receiver), or the
+    // physics engine's report.
+    static void Do(string[] words)
+    {
+        bool trigger = words[0] == "trigger" || words[0] == "untrigger";
+        if (words.Length < (trigger ? 3 : 2))
+        {
+            Player.Out.WriteLine("Not understood: " + string.Join(" ", words));
+            return;
+        }
+        GameObject target = Find(words[trigger ? 1 : 0]);
+        GameObject other = trigger ? Find(words[2]) : null;
+        if (trigger && target != null && other != null)
+        {
+            Player.Trigger(target, other, words[0] == "trigger");
+        }
+        else if (!trigger && target != null)
+        {
+            target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
+        }
+    }
+
+    static GameObject Find(string name)
+    {
+        GameObject found = GameObject.Find(name);
+        if (found == null)
+        {
+            Player.Out.WriteLine("No active object " + name);
+        }
+        return found;
+    }
+}

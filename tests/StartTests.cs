@@ -1,0 +1,28 @@
+using Xunit;
+
+public class StartTests
+{
+    // Logo, opening, role selection on a first run, then the main menu from the database; a second
+    // start in the same folder goes straight to the main menu.
+    [Fact]
+    public void FirstStartChoosesARoleAndTheNextStartOpensTheMainMenu()
+    {
+        TestGame.Start();
+        string first = TestGame.Run("Openning MusicControl false", "Openning EnterScene",
+            "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName", "SelectRoleUIPanel ConfirmRoleMan", "wait 3");
+
+        PlayerInfo player = LocalDataService.GetPlayerInfo();
+        Assert.False(player.music);
+        Assert.Equal(3, player.roleid);
+        Assert.Contains("SelectRoleUIPanel", first);
+        Assert.Contains("tips : ", first);
+        Assert.Contains("MainMenuUIPanel", first);
+        Assert.Contains(player.teamname, first);
+
+        TestGame.Restart();
+        string second = TestGame.Run("Openning EnterScene");
+        Assert.DoesNotContain("SelectRoleUIPanel", second);
+        Assert.Contains(player.money.ToString(), second);
+        Assert.Contains(LocalDataService.GetStCarInfoById(player.carid).name, second);
+    }
+}
