@@ -39,9 +39,10 @@ public static class Program
             {
                 continue;
             }
-            if (words[0] == "wait" && words.Length > 1)
+            float seconds;
+            if (words[0] == "wait" && words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
             {
-                Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Player.Run(seconds);
                 continue;
             }
             Do(words);

@@ -2,8 +2,8 @@ using Xunit;
 
 public class StartTests
 {
-    // Logo, opening, role selection on a first run, then the main menu from the database; a second
-    // start in the same folder goes straight to the main menu.
+    // Logo, opening, role selection on a first run, the loading tip, then the main menu from the
+    // database; a second start in the same folder goes straight to the main menu.
     [Fact]
     public void FirstStartChoosesARoleAndTheNextStartOpensTheMainMenu()
     {
@@ -14,15 +14,17 @@ public class StartTests
         PlayerInfo player = LocalDataService.GetPlayerInfo();
         Assert.False(player.music);
         Assert.Equal(3, player.roleid);
-        Assert.Contains("SelectRoleUIPanel", first);
-        Assert.Contains("tips : ", first);
-        Assert.Contains("MainMenuUIPanel", first);
-        Assert.Contains(player.teamname, first);
+        Assert.Contains("SelectRoleUIPanel/teamname: " + player.teamname, first);
+        Assert.Contains("Loading/tips: tips : ", first);
+        Assert.Contains("MainMenuUIPanel/teamname: " + player.teamname, first);
 
         TestGame.Restart();
         string second = TestGame.Run("Openning EnterScene");
         Assert.DoesNotContain("SelectRoleUIPanel", second);
-        Assert.Contains(player.money.ToString(), second);
-        Assert.Contains(LocalDataService.GetStCarInfoById(player.carid).name, second);
+        Assert.Contains("MainMenuUIPanel/tmoney: " + player.money, second);
+        Assert.Contains("MainMenuUIPanel/tdiamond: " + player.diamond, second);
+        Assert.Contains("MainMenuUIPanel/vit: " + player.sp, second);
+        Assert.Contains("MainMenuUIPanel/carname: " + LocalDataService.GetStCarInfoById(player.carid).name, second);
+        Assert.DoesNotContain("Exception: ", first + second);
     }
 }
