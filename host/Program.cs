@@ -11,19 +11,23 @@ public static class Program
         string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         if (!string.IsNullOrEmpty(server))
         {
-            PointServer(server.TrimEnd('/'));
+            PointServer(server);
         }
         Scenes.Register();
         Play(Console.In);
     }
 
-    static void PointServer(string url)
+    // The server's base in WebService's URLs: the given one until pointed elsewhere.
+    static string pointed = "http://gameapi.example";
+
+    public static void PointServer(string url)
     {
-        const string given = "http://gameapi.example";
-        WebService.fastRegisterUrl = WebService.fastRegisterUrl.Replace(given, url);
-        WebService.signUpUrl = WebService.signUpUrl.Replace(given, url);
-        WebService.signUpConfirmUrl = WebService.signUpConfirmUrl.Replace(given, url);
-        WebService.exchangeUrl = WebService.exchangeUrl.Replace(given, url);
+        url = url.TrimEnd('/');
+        WebService.fastRegisterUrl = WebService.fastRegisterUrl.Replace(pointed, url);
+        WebService.signUpUrl = WebService.signUpUrl.Replace(pointed, url);
+        WebService.signUpConfirmUrl = WebService.signUpConfirmUrl.Replace(pointed, url);
+        WebService.exchangeUrl = WebService.exchangeUrl.Replace(pointed, url);
+        pointed = url;
     }
 
     // Loads scene 0, lets the logo play, then runs each line followed by a second of game time.

@@ -125,9 +125,7 @@ public class CarBase : GameCtrlBase
   public bool isShield;
   [NonSerialized]
   public bool isDash;
-  [NonSerialized]
   public Transform[] frontWheels;
-  [NonSerialized]
   public Transform[] rearWheels;
   [NonSerialized]
   public CarBase.Wheel[] wheels;
@@ -203,7 +201,7 @@ public class CarBase : GameCtrlBase
   private float minMaxTurn;
   private float turnSpeed;
   [NonSerialized]
-  public List<Color> carColors;
+  public List<Color> carColors = new List<Color>();
   [NonSerialized]
   public Texture carLight;
   [NonSerialized]
@@ -218,6 +216,14 @@ public class CarBase : GameCtrlBase
 
   public CarBase()
   {
+  }
+
+  private void Awake()
+  {
+    // Bound first, in this order: EffectManager reads the body at onSceneItems[0] and the car
+    // cameras read the view point at onSceneItems[1].
+    if (this["body"].target == null || this["cameraviewpoint"].target == null)
+      Debug.LogError((object) (this.name + " has no body or cameraviewpoint"));
   }
 
   public void SetUpCar(bool _isEnemy=false, bool _isBoss=false, bool _isSpEnemy=false, bool _isNPC=false, StCarInfo stCarInfo=null, CarBase.AIType type=CarBase.AIType.Null)

@@ -7,8 +7,8 @@ using UnityEngine;
 public static class CarLightSettingManager
 {
     /// <summary>
-    /// type is a LightType name, color "r,g,b,a" in 0-255, mask the lit layers' names separated by
-    /// commas, position and rotation "x,y,z" local to the light's parent.
+    /// type is a LightType name, color "r,g,b,a" in 0-255, mask the culling mask as a number (-1
+    /// lights every layer), position and rotation "x,y,z" local to the light's parent.
     /// </summary>
     public static void InitCarLightSetting(int mapStId, Light light)
     {
@@ -18,12 +18,7 @@ public static class CarLightSettingManager
         light.range = settings.range;
         float[] color = Tools.ParseStringToColorRGBA(settings.color);
         light.color = new Color(color[0], color[1], color[2], color[3]);
-        int mask = 0;
-        foreach (string layer in settings.mask.Split(','))
-        {
-            mask |= 1 << LayerMask.NameToLayer(layer.Trim());
-        }
-        light.cullingMask = mask;
+        light.cullingMask = int.Parse(settings.mask);
         float[] position = Tools.ParseStringToVector3(settings.position);
         float[] rotation = Tools.ParseStringToVector3(settings.rotation);
         light.transform.localPosition = new Vector3(position[0], position[1], position[2]);

@@ -1,13 +1,16 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using MivaVio;
 
-public class SDKConenction : MonoBehaviour {
+public class SDKConenction : MonoBehaviour, EventListener {
 
     public static bool isNeedThread = true;
     //安卓的
     private IEnumerator Start()
     {
+        SdkManager.setEventListener(this);
+        SdkManager.start(getAndroidContext());
         isNeedThread = false;
         while (isNeedThread)
         {
@@ -150,6 +153,22 @@ public class SDKConenction : MonoBehaviour {
             }
         }
         onceOpen = true;        
+    }
+
+    // The reader SDK's messages, as SdkManager hands them on.
+    public void onTagStateChange(int state)
+    {
+        InputCallBack(state.ToString());
+    }
+
+    public void onReaderStateChange(int state)
+    {
+        InputCallBack(state.ToString());
+    }
+
+    public void onRecvData(string data)
+    {
+        DataCallBack(data);
     }
 	
 }

@@ -9,6 +9,8 @@ public static class TestGame
     // A clean engine with the host's scene table, and a fresh data folder (a first run).
     public static void Start()
     {
+        // The last test's objects save on destroy (UIManager): let them do it in their own folder.
+        Player.Reset();
         Player.DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         // LocalDataBase keeps the databases it opened; dropping them makes the next access open the new folder's.
         foreach (string field in new[] { "staticdb", "dynamicdb" })
@@ -23,6 +25,17 @@ public static class TestGame
     {
         Player.Reset();
         Scenes.Register();
+    }
+
+    // Points the game at the server stand-in named by GAME_SERVER_URL, as the host does; fails when unset.
+    public static void UseServer()
+    {
+        string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        if (string.IsNullOrEmpty(url))
+        {
+            throw new InvalidOperationException("GAME_SERVER_URL is not set: start stubs/GameServer (see README) and set it.");
+        }
+        Program.PointServer(url);
     }
 
     // Runs the host's input loop on these lines and returns what the game printed.

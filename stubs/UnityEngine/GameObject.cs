@@ -39,9 +39,17 @@ namespace UnityEngine
 
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
+        // As in Unity, a name with '/' is a path up the parents; a leading '/' starts at a root.
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Player.objects) if (go.name == name && go.activeInHierarchy) return go;
+            string[] parts = name.TrimStart('/').Split('/');
+            foreach (GameObject go in Player.objects)
+            {
+                Transform t = go.transform;
+                int i = parts.Length - 1;
+                for (; i >= 0 && t != null && t.name == parts[i]; i--) t = t.parent;
+                if (i < 0 && (t == null || !name.StartsWith("/")) && go.activeInHierarchy) return go;
+            }
             return null;
         }
 
@@ -80,11 +88,12 @@ namespace UnityEngine
             return null;
         }
 
-        // A placeholder answers a single lookup with what the art would have held: a new T.
+        // A placeholder answers a single lookup with what the art would have held: a new T,
+        // unless it holds one already (which Unity's scan skips while inactive).
         Component Supply(Type t)
         {
             bool addable = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform);
-            return placeholder && addable ? AddComponent(t) : null;
+            return placeholder && addable && Own(t) == null ? AddComponent(t) : null;
         }
 
         public Component GetComponent(Type t) { return Own(t) ?? Supply(t); }

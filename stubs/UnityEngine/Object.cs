@@ -38,7 +38,9 @@ namespace UnityEngine
         // Destroyed at the end of the frame, as in Unity.
         public static void Destroy(Object obj, float t = 0f)
         {
-            if (Alive(obj)) Player.DestroyLater(obj, t);
+            GameObject go = obj as GameObject ?? (obj is Component c ? c.go : null);
+            if (go != null && go.asset) Player.Error("Destroying assets is not permitted to avoid data loss.");
+            else if (Alive(obj)) Player.DestroyLater(obj, t);
         }
 
         public static void DontDestroyOnLoad(Object obj)

@@ -188,11 +188,8 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
-            if (methodName != "Pay")
-            {
-                Player.Out.WriteLine("phone: " + methodName);
-                return;
-            }
+            Player.Out.WriteLine("phone: " + string.Join(" ", methodName, string.Join(" ", args)).TrimEnd());
+            if (methodName != "Pay") return;
             string answer = PayAnswersPaid ? "OnPurchaseConfirm" : "OnPurchaseCancle";
             Player.NextFrame(() =>
             {

@@ -169,8 +169,6 @@ namespace UnityEngine
                 else if (op.allowSceneActivation)
                 {
                     loads.Remove(op);
-                    pendingLoad = -1;
-                    DestroyDoomed();
                     LoadLevel(op.scene);
                     op.progress = 1f;
                     op.isDone = true;
@@ -201,10 +199,15 @@ namespace UnityEngine
             console.EndRepeat();
         }
 
-        // Destroys everything and forgets the scenes, the time and the loaded assets.
+        // Ends every object and forgets the scenes, the time and the loaded assets.
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // Dropped without messages, so nothing of the last run acts on the next one.
+            foreach (GameObject go in objects)
+            {
+                foreach (Component c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
             objects.Clear();
             scenes.Clear();
             coroutines.Clear();

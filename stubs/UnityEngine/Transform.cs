@@ -130,6 +130,8 @@ namespace UnityEngine
                     go.layer = t.gameObject.layer;
                     next = go.transform;
                     next.SetParentRaw(t);
+                    // The menu art's contract in MainMenuUICtrl: these parts hold two BoxColliders.
+                    if (part == "carBoxCollider" || part == "btn_C") { go.AddComponent<BoxCollider>(); go.AddComponent<BoxCollider>(); }
                 }
                 if (next == null) return null;
                 t = next;
