@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -73,8 +74,23 @@ public static class Program
         }
         else if (!trigger && target != null)
         {
-            target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
+            target.SendMessage(words[1], words.Length > 2 ? Argument(target, words[1], words[2]) : null);
         }
+    }
+
+    // A button that passes itself (NGUI's UIButtonMessage): for a method taking a GameObject, the
+    // argument names that button among the target's parts.
+    static object Argument(GameObject target, string method, string word)
+    {
+        foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (m != null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(GameObject))
+            {
+                return target.transform.Find(word)?.gameObject;
+            }
+        }
+        return word;
     }
 
     static GameObject Find(string name)

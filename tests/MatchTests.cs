@@ -37,6 +37,8 @@ public class MatchTests
     static string Match(int mapId, params string[] lines)
     {
         TestGame.Start();
+        // A match left running by the last test would still count as running.
+        GameManager.isGaming = false;
         DyMapInfo map = LocalDataService.GetDyMapInfoById(mapId);
         map.state = 1;
         LocalDataService.UpdateDyMap(map);

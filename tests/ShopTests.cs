@@ -9,19 +9,15 @@ public class ShopTests
     static readonly string[] ToMenu = { "SDK SMSCard CMCC", "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2",
         "SelectRoleUIPanel RandomTeamName", "SelectRoleUIPanel ConfirmRoleMan", "wait 3" };
 
-    static string Play(params string[] lines)
+    // The engine's reset leaves the phone answering unpaid; only paid runs make it answer paid.
+    static string Play(bool paid, params string[] lines)
     {
         TestGame.Start();
         SDKConenction.isOpen = SDKConenction.onceOpen = false;
-        return TestGame.Run(ToMenu.Concat(lines).ToArray());
-    }
-
-    static string PlayPaid(params string[] lines)
-    {
-        AndroidJavaObject.PayAnswersPaid = true;
+        AndroidJavaObject.PayAnswersPaid = paid;
         try
         {
-            return Play(lines);
+            return TestGame.Run(ToMenu.Concat(lines).ToArray());
         }
         finally
         {
@@ -38,7 +34,7 @@ public class ShopTests
     [Fact]
     public void AShopItemIsPaidByThePhoneAndAnUnpaidAnswerCreditsNothing()
     {
-        string output = Play("PurchaseBox Close", "MainMenuUIPanel OpenShopUI", "2DUI/ShopUI ChooseItem button2",
+        string output = Play(false, "PurchaseBox Close", "MainMenuUIPanel OpenShopUI", "2DUI/ShopUI ChooseItem button2",
             "2DUI/ShopUI CostRMB shop_2");
 
         Assert.Contains("UI Root/2DUI/ShopUI/diamond: 20", output);
@@ -53,7 +49,7 @@ public class ShopTests
     [Fact]
     public void APaidAnswerCreditsTheItemAndSaves()
     {
-        string output = PlayPaid("PurchaseBox Close", "MainMenuUIPanel OpenShopUI", "2DUI/ShopUI CostRMB shop_1",
+        string output = Play(true, "PurchaseBox Close", "MainMenuUIPanel OpenShopUI", "2DUI/ShopUI CostRMB shop_1",
             "2DUI/ShopUI CostRMB shop_5", "2DUI/ShopUI CostRMB shop_9", "2DUI/ShopUI CostRMB shop_4", "2DUI/ShopUI CostRMB shop_4");
         System.IO.File.WriteAllText("/tmp/shop-out.txt", output);
 
@@ -66,6 +62,29 @@ public class ShopTests
         Assert.Contains("MessageBox/content: 您的体力已经达到MAX！", output);
         Assert.Equal(1, Achievement(24).num);
         Assert.Equal(21, Achievement(35).num);
+        Assert.DoesNotContain("Exception: ", output);
+    }
+
+    // Paid cars: car 15 bought from the garage, pack 4 (car 5, props, coins), pack 5 (cars 15 and 16;
+    // the one already owned turns into 50 diamonds).
+    [Fact]
+    public void PaidCarsAndCarPacksAddTheirCars()
+    {
+        string output = Play(true, "PurchaseBox Close", "MainMenuUIPanel JumpToCar15", "MainMenuUIPanel BuyCar", "MessageBox OnOk",
+            "MainMenuUIPanel OpenGift4Box", "PurchaseBox Buy", "MessageBox OnOk", "MessageBox OnOk",
+            "MainMenuUIPanel OpenGift5Box", "PurchaseBox Buy", "MessageBox OnOk", "MessageBox OnOk");
+        System.IO.File.WriteAllText("/tmp/shop-out.txt", output);
+
+        Assert.Contains("MessageBox/content: 恭喜你，获得混沌！", output);
+        Assert.NotNull(LocalDataService.GetDyCarInfoByStId(15));
+        Assert.NotNull(LocalDataService.GetDyCarInfoByStId(16));
+        Assert.NotNull(LocalDataService.GetDyCarInfoByStId(5));
+        PlayerInfo player = LocalDataService.GetPlayerInfo();
+        Assert.True(player.isBuyGift1 && player.isBuyGift2);
+        Assert.Equal(3000, player.money);
+        Assert.Equal(70, player.diamond);
+        Assert.True(Achievement(22).iscomplete);
+        Assert.Equal(4, Achievement(23).num);
         Assert.DoesNotContain("Exception: ", output);
     }
 }

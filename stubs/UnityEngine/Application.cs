@@ -82,6 +82,8 @@ namespace UnityEngine
                 MeshRenderer body = go.transform.Find("cheshen").gameObject.AddComponent<MeshRenderer>();
                 body.sharedMaterials = new[] { new Material("cheshen"), new Material("boli"), new Material("chedeng") };
             }
+            // The map art's contract in MainMapUICtrl.SelectLevel: a stage row's first sprite is its light.
+            if (path == "MainMapUI/MapChild") go.AddComponent<UISprite>().enabled = false;
             return go;
         }
 
