@@ -84,10 +84,12 @@ public static class Program
     {
         foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (m != null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(GameObject))
+            foreach (MethodInfo m in b.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
             {
-                return target.transform.Find(word)?.gameObject;
+                if (m.Name == method && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(GameObject))
+                {
+                    return target.transform.Find(word)?.gameObject;
+                }
             }
         }
         return word;

@@ -102,10 +102,12 @@ public class PurchaseBoxCtrl: GameCtrlBase {
                 dyCar.hp = stCar.hp;
                 dyCar.color = 0;
                 LocalDataService.InsertDyCarInfo(dyCar);
-                // The granted car becomes the current car, and it is saved before the menu
-                // refreshes from storage.
+                // The granted car becomes the current car: it is saved, and the menu turns to it
+                // before it refreshes (the refresh saves the car the menu shows).
                 UIManager.instance.playerInfo.carid = stCar.id;
                 LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
+                MainMenuUICtrl.instance.ChangeCar(MainMenuUICtrl.instance.carId, stCar.id);
+                MainMenuUICtrl.instance.carId = stCar.id;
                 MainMenuUICtrl.instance.UpdateCarInfo();
                 MainMenuUICtrl.instance.LockDisappearAnim();
                 AchievementManager.UpdateAchievementState(23, 1);
