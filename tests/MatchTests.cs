@@ -8,10 +8,12 @@ public class MatchTests
         "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map02 SelectLevel", "MainMapUIPanel OpenMainConfigureUI",
         "MainConfigureUIpanel StartGame", "wait 2" };
 
-    // The level's track as its Play prefab would hold it (missing art, so the test brings it):
-    // six spawn points, the player's at playerZ and the rivals' behind the start, and ten
-    // waypoints named 1..10 every 20 along z from 0.
-    static void Track(int mapId, float playerZ)
+    // The art the match rests on and the test brings (placeholders hold none of it): the level's
+    // track in its Play prefab (six spawn points, the player's at playerZ and the rivals' behind
+    // the start; waypoints 1..10 every 20 along z from 0; the finish line's two trigger volumes and
+    // the first tutorial volume), the car's collision part, and the HUD's eight power-point slots
+    // and four cooldown masks.
+    static void Art(int mapId, float playerZ)
     {
         Transform play = Resources.Load<GameObject>("Scene/Play/Play" + mapId).transform;
         Transform spawns = Part(play, "SpawnPoints");
@@ -25,6 +27,24 @@ public class MatchTests
         for (int i = 1; i <= 10; i++)
         {
             Part(ways, i.ToString()).localPosition = new Vector3(0f, 0f, 20f * (i - 1));
+        }
+        foreach (string volume in new[] { "TerminalStart", "TerminalEnd", "TutorialTrigger0" })
+        {
+            Part(play, volume).gameObject.AddComponent<SceneTriggerManager>().type =
+                volume.StartsWith("Terminal") ? SceneTriggerManager.SceneTriggerType.Terminal : SceneTriggerManager.SceneTriggerType.Tutorial;
+        }
+        Resources.Load<GameObject>("Car/Car1").transform.Find("root/body/pengzhuang").gameObject.tag = "Collider";
+        Transform hud = Resources.Load<GameObject>("MainGameUI/MainGameUIPanel").transform;
+        for (int i = 0; i < 8; i++)
+        {
+            Transform slot = hud.Find("energy/point" + i);
+            slot.gameObject.AddComponent<GameCtrlBase>();
+            slot.gameObject.AddComponent<UISprite>();
+            slot.Find("flash").gameObject.AddComponent<UISprite>();
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            hud.Find("cds/cd" + i).gameObject.AddComponent<UISprite>();
         }
     }
 
@@ -43,7 +63,7 @@ public class MatchTests
         DyMapInfo map = LocalDataService.GetDyMapInfoById(mapId);
         map.state = 1;
         LocalDataService.UpdateDyMap(map);
-        Track(mapId, playerZ);
+        Art(mapId, playerZ);
         string id = mapId.ToString("00");
         string[] start = { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
             "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map" + id + " SelectLevel", "MainMapUIPanel OpenMainConfigureUI",
@@ -61,6 +81,13 @@ public class MatchTests
         return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(line, n));
     }
 
+    static string[] Repeat(int n, string[] lines)
+    {
+        var list = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < n; i++) list.AddRange(lines);
+        return list.ToArray();
+    }
+
     static string[] Join(params object[] parts)
     {
         var list = new System.Collections.Generic.List<string>();
@@ -71,9 +98,8 @@ public class MatchTests
     [Fact]
     public void Explore()
     {
-        Save("e5win", Match(5, 55f, "wait 85"));
-        Save("e2hp", Match(2, 55f, Join("wait 4", Repeat(36, "trigger CarAI Car"), "wait 3", "mark", "PurchaseBox Buy", "wait 8", "MainGameResultUIPanel BackToMenu", "wait 4")));
-        Save("e2pause", Match(2, 55f, "wait 5", "MainGameUIPanel Pause", "PauseUICtrl BackToMenu", "wait 4"));
-        Save("e2reload", Match(2, 55f, "wait 5", "MainGameUIPanel Pause", "PauseUICtrl ReloadLevel", "wait 6"));
+        Save("e2win", Match(2, 55f, Join("wait 4", "trigger TutorialTrigger0 pengzhuang", "GameTutorial Close", "skill OnClick", "wait 2", "trigger CarAI Car",
+            Repeat(3, new[] { "trigger TerminalStart pengzhuang", "trigger TerminalEnd pengzhuang", "untrigger TerminalEnd pengzhuang" }), "wait 8", "mark", "MainGameResultUIPanel BackToMenu", "wait 4")));
+        Save("e2hp", Match(2, 55f, Join("wait 4", Repeat(60, "trigger CarAI Car"), "wait 3", "mark", "PurchaseBox Buy", "wait 8", "MainGameResultUIPanel BackToMenu", "wait 4")));
     }
 }
