@@ -50,7 +50,15 @@ public static class Program
                 Player.Run(seconds);
                 continue;
             }
-            Do(words);
+            KeyCode key;
+            if ((words[0] == "press" || words[0] == "release") && words.Length > 1 && Enum.TryParse(words[1], out key))
+            {
+                Player.Key(key, words[0] == "press");
+            }
+            else
+            {
+                Do(words);
+            }
             Player.Run(1f);
         }
         Player.Quit();

@@ -149,8 +149,11 @@ public class GameCtrlBase : MonoBehaviour
 
     public virtual void Close()
     {
-        if (onClose != null)
-            onClose();
+        // Taken off first: a callback that closes this panel again (pack 6's) runs once.
+        Action close = onClose;
+        onClose = null;
+        if (close != null)
+            close();
         Destroy(gameObject);
     }
 

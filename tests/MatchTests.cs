@@ -1,18 +1,33 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
+// The match (scene 4), reached from the start as a player does: role, main menu, map, level,
+// level setup, start.
 public class MatchTests
 {
-    static readonly string[] ToLevel2 = { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
-        "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map02 SelectLevel", "MainMapUIPanel OpenMainConfigureUI",
-        "MainConfigureUIpanel StartGame", "wait 2" };
+    static int level;
 
-    // The art the match rests on and the test brings (placeholders hold none of it): the level's
-    // track in its Play prefab (six spawn points, the player's at playerZ and the rivals' behind
-    // the start; waypoints 1..10 every 20 along z from 0; the finish line's two trigger volumes and
-    // the first tutorial volume), the car's collision part, and the HUD's eight power-point slots
-    // and four cooldown masks.
+    // A fresh first game with the level opened and the art the match needs (see Art).
+    static void Start(int mapId, float playerZ)
+    {
+        TestGame.Start();
+        level = mapId;
+        // A match left running by the last test would still count as running.
+        GameManager.isGaming = false;
+        DyMapInfo map = LocalDataService.GetDyMapInfoById(mapId);
+        map.state = 1;
+        LocalDataService.UpdateDyMap(map);
+        Art(mapId, playerZ);
+    }
+
+    // The art the match rests on, which the placeholders do not hold, so the test brings it: the
+    // level's track in its Play prefab (six spawn points, the player's at playerZ and the rivals'
+    // behind the start line; waypoints 1..10 every 20 along z from 0; the finish line's two trigger
+    // volumes and the first tutorial volume), the player's car's collision part, and the HUD's eight
+    // power-point slots and four cooldown masks.
     static void Art(int mapId, float playerZ)
     {
         Transform play = Resources.Load<GameObject>("Scene/Play/Play" + mapId).transform;
@@ -50,56 +65,55 @@ public class MatchTests
 
     static Transform Part(Transform parent, string name)
     {
-        Transform part = Resources.Load<GameObject>("Track/" + parent.name + "/" + name).transform;
+        Transform part = Resources.Load<GameObject>("Art/" + parent.name + "/" + name).transform;
         part.parent = parent;
         return part;
     }
 
-    static string Match(int mapId, float playerZ, params string[] lines)
+    // Plays from the start into the level set up by Start (the match begins about 0.2 s after the
+    // last of these lines), then the steps: typed lines, and checks (Action) run between them.
+    // Returns the screen.
+    static string Play(params object[] steps)
     {
-        TestGame.Start();
-        // A match left running by the last test would still count as running.
-        GameManager.isGaming = false;
-        DyMapInfo map = LocalDataService.GetDyMapInfoById(mapId);
-        map.state = 1;
-        LocalDataService.UpdateDyMap(map);
-        Art(mapId, playerZ);
-        string id = mapId.ToString("00");
-        string[] start = { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
-            "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map" + id + " SelectLevel", "MainMapUIPanel OpenMainConfigureUI",
-            "MainConfigureUIpanel StartGame", "wait 2" };
-        return TestGame.Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(start, lines)));
+        var queue = new Queue<object>(new object[] { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
+            "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map" + level.ToString("00") + " SelectLevel",
+            "MainMapUIPanel OpenMainConfigureUI", "MainConfigureUIpanel StartGame" });
+        foreach (object step in steps)
+        {
+            foreach (object s in step as string[] ?? new[] { step }) queue.Enqueue(s);
+        }
+        StringWriter output = new StringWriter();
+        Player.Out = output;
+        try
+        {
+            Program.Play(new Steps(queue));
+        }
+        finally
+        {
+            Player.Out = Console.Out;
+        }
+        return output.ToString();
     }
 
-    static void Save(string name, string output)
+    sealed class Steps : TextReader
     {
-        File.WriteAllLines("/tmp/mrun/" + name + ".txt", System.Linq.Enumerable.Where(output.Split('\n'), l => !l.Contains("/millisecond:") && !l.Contains("/second:")));
+        readonly Queue<object> queue;
+
+        public Steps(Queue<object> queue) { this.queue = queue; }
+
+        public override string ReadLine()
+        {
+            while (queue.Count > 0 && queue.Peek() is Action check) ((Action)queue.Dequeue())();
+            return queue.Count > 0 ? (string)queue.Dequeue() : null;
+        }
     }
 
-    static string[] Repeat(int n, string line)
+    static string[] Repeat(int n, params string[] lines)
     {
-        return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(line, n));
-    }
-
-    static string[] Repeat(int n, string[] lines)
-    {
-        var list = new System.Collections.Generic.List<string>();
+        var list = new List<string>();
         for (int i = 0; i < n; i++) list.AddRange(lines);
         return list.ToArray();
     }
 
-    static string[] Join(params object[] parts)
-    {
-        var list = new System.Collections.Generic.List<string>();
-        foreach (object p in parts) if (p is string s) list.Add(s); else list.AddRange((string[])p);
-        return list.ToArray();
-    }
-
-    [Fact]
-    public void Explore()
-    {
-        Save("e2win", Match(2, 55f, Join("wait 4", "trigger TutorialTrigger0 pengzhuang", "GameTutorial Close", "skill OnClick", "wait 2", "trigger CarAI Car",
-            Repeat(3, new[] { "trigger TerminalStart pengzhuang", "trigger TerminalEnd pengzhuang", "untrigger TerminalEnd pengzhuang" }), "wait 8", "mark", "MainGameResultUIPanel BackToMenu", "wait 4")));
-        Save("e2hp", Match(2, 55f, Join("wait 4", Repeat(60, "trigger CarAI Car"), "wait 3", "mark", "PurchaseBox Buy", "wait 8", "MainGameResultUIPanel BackToMenu", "wait 4")));
-    }
+    static readonly string[] Finish = { "trigger TerminalStart pengzhuang", "trigger TerminalEnd pengzhuang", "untrigger TerminalEnd pengzhuang" };
 }

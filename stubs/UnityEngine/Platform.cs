@@ -39,13 +39,16 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Nobody touches the screen or presses a key.
+    // Nobody touches the screen; keys are held by the start's typed line (Player.Key).
     public static class Input
     {
+        // Each held key with the frame it went down in.
+        internal static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
+
         public static int touchCount { get { return 0; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return held.ContainsKey(key); }
+        public static bool GetKeyDown(KeyCode key) { return held.TryGetValue(key, out int f) && f == Player.frame; }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
     }
 

@@ -109,6 +109,13 @@ namespace UnityEngine
 
         public static GameObject Placeholder(string name) { return new GameObject(name, false, true); }
 
+        // A key goes down (from the next frame on) or up.
+        public static void Key(KeyCode key, bool down)
+        {
+            if (down) Input.held[key] = frame + 1;
+            else Input.held.Remove(key);
+        }
+
         // The physics engine's report: other's collider entered or left obj's trigger.
         public static void Trigger(GameObject obj, GameObject other, bool enter)
         {
@@ -224,6 +231,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.deltaTime = 0f;
             AndroidJavaObject.PayAnswersPaid = false;
+            Input.held.Clear();
             console.EndRepeat();
         }
 
