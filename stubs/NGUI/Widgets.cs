@@ -20,10 +20,10 @@ public class UIWidget : MonoBehaviour
         transform.localPosition = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
     }
 
-    // One screen line, "<path from the root>: <shown>", for an active widget.
+    // One screen line, "<path from the root>: <shown>", for an active widget in the scene.
     protected void Show(string shown)
     {
-        if (!gameObject.activeInHierarchy) return;
+        if (!gameObject.activeInHierarchy || gameObject.asset) return;
         string path = name;
         for (Transform t = transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
         Player.Out.WriteLine(path + ": " + shown);

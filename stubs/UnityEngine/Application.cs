@@ -84,6 +84,8 @@ namespace UnityEngine
             }
             // The map art's contract in MainMapUICtrl.SelectLevel: a stage row's first sprite is its light.
             if (path == "MainMapUI/MapChild") go.AddComponent<UISprite>().enabled = false;
+            // The role art's contract in SelectRoleUICtrl.ConfirmRoleMan: the team name label starts with its prompt.
+            if (path == "MainRoleUI/SelectRoleUIpanel") go.transform.Find("teamname").gameObject.AddComponent<UILabel>().text = "输入车队名称";
             return go;
         }
 
