@@ -10,8 +10,8 @@ public class MatchTests
 {
     static int level;
 
-    // A fresh first game with the level opened and the art the match needs (see Art).
-    static void Start(int mapId, float playerZ)
+    // A fresh first game with the level opened; behind: the player starts behind the rivals.
+    static void Start(int mapId, bool behind = false)
     {
         TestGame.Start();
         level = mapId;
@@ -22,54 +22,10 @@ public class MatchTests
         DyMapInfo map = LocalDataService.GetDyMapInfoById(mapId);
         map.state = 1;
         LocalDataService.UpdateDyMap(map);
-        Art(mapId, playerZ);
-    }
-
-    // The art the match rests on, which the placeholders do not hold, so the test brings it: the
-    // level's track in its Play prefab (six spawn points, the player's at playerZ and the rivals'
-    // behind the start line; waypoints 1..10 every 20 along z from 0; the finish line's two trigger
-    // volumes and the first tutorial volume), the player's car's collision part, and the HUD's eight
-    // power-point slots and four cooldown masks.
-    static void Art(int mapId, float playerZ)
-    {
-        Transform play = Resources.Load<GameObject>("Scene/Play/Play" + mapId).transform;
-        Transform spawns = Part(play, "SpawnPoints");
-        spawns.gameObject.AddComponent<SpawnPointManager>();
-        for (int i = 0; i < 6; i++)
+        if (behind)
         {
-            Part(spawns, "spawn" + i).localPosition = new Vector3(i % 2 * 3f, 0f, i == 0 ? playerZ : -2f * i);
+            Resources.Load<GameObject>("Scene/Play/Play" + mapId).transform.Find("SpawnPoints/spawn0").localPosition = new Vector3(0f, 0f, -20f);
         }
-        Transform ways = Part(play, "WayPoints");
-        ways.gameObject.AddComponent<WayPointManager>();
-        for (int i = 1; i <= 10; i++)
-        {
-            Part(ways, i.ToString()).localPosition = new Vector3(0f, 0f, 20f * (i - 1));
-        }
-        foreach (string volume in new[] { "TerminalStart", "TerminalEnd", "TutorialTrigger0" })
-        {
-            Part(play, volume).gameObject.AddComponent<SceneTriggerManager>().type =
-                volume.StartsWith("Terminal") ? SceneTriggerManager.SceneTriggerType.Terminal : SceneTriggerManager.SceneTriggerType.Tutorial;
-        }
-        Resources.Load<GameObject>("Car/Car1").transform.Find("root/body/pengzhuang").gameObject.tag = "Collider";
-        Transform hud = Resources.Load<GameObject>("MainGameUI/MainGameUIPanel").transform;
-        for (int i = 0; i < 8; i++)
-        {
-            Transform slot = hud.Find("energy/point" + i);
-            slot.gameObject.AddComponent<GameCtrlBase>();
-            slot.gameObject.AddComponent<UISprite>();
-            slot.Find("flash").gameObject.AddComponent<UISprite>();
-        }
-        for (int i = 0; i < 4; i++)
-        {
-            hud.Find("cds/cd" + i).gameObject.AddComponent<UISprite>();
-        }
-    }
-
-    static Transform Part(Transform parent, string name)
-    {
-        Transform part = Resources.Load<GameObject>("Art/" + parent.name + "/" + name).transform;
-        part.parent = parent;
-        return part;
     }
 
     // Plays from the start into the level set up by Start (the match scene loads 0.9 s into the
@@ -123,7 +79,7 @@ public class MatchTests
     [Fact]
     public void StartingALevelBuildsItsMatch()
     {
-        Start(2, 55f);
+        Start(2);
         string screen = Play("wait 1");
 
         StMapInfo map = LocalDataService.GetStMapInfoById(2);
@@ -148,7 +104,7 @@ public class MatchTests
     [Fact]
     public void AfterTheCountdownTheControlsDriveTheCar()
     {
-        Start(2, 55f);
+        Start(2);
         string screen = Play("MainGameUIPanel NOS", (Action)(() => Assert.False(GameManager.isGaming)),
             "wait 3.5", (Action)(() => Assert.True(GameManager.isGaming)),
             "MainGameUIPanel NOS", "MainGameUIPanel Magnet", "trigger CarAI Car", "MainGameUIPanel Fix",
@@ -173,7 +129,7 @@ public class MatchTests
     [Fact]
     public void AtHPZeroTheUnpaidReviveFailsTheMatch()
     {
-        Start(2, 55f);
+        Start(2);
         string screen = Play("wait 4", Repeat(80, "trigger CarAI Car"),
             (Action)(() => Assert.NotNull(GameObject.Find("PurchaseBox"))), "PurchaseBox Buy", "wait 6",
             (Action)(() => Assert.Equal(RaceManager.FailedType.HP, RaceManager.failedType)), "MainGameResultUIPanel ReloadLevel", "wait 1");
@@ -192,7 +148,7 @@ public class MatchTests
     [Fact]
     public void KnockOutRoundsEliminateTheLastCar()
     {
-        Start(5, 55f);
+        Start(5);
         string screen = Play("wait 72");
 
         int last = 0;
@@ -212,7 +168,7 @@ public class MatchTests
     [Fact]
     public void ThePlayerLastInAKnockOutRoundFails()
     {
-        Start(5, -20f);
+        Start(5, true);
         string screen = Play("wait 20", (Action)(() => Assert.True(MainGameUICtrl.instance["failed_knockout"].target.gameObject.activeSelf)), "wait 6");
 
         Assert.Contains("MainGameUIPanel/ranknum: 6", screen);
@@ -228,9 +184,9 @@ public class MatchTests
     [Fact]
     public void TimeLimitAndCrashEndOnTheirTimer()
     {
-        Start(4, 55f);
+        Start(4);
         string timeLimit = Play("wait 155", (Action)(() => Assert.True(MainGameUICtrl.instance["failed_timelimit"].target.gameObject.activeSelf)));
-        Start(6, 55f);
+        Start(6);
         string crash = Play("wait 125", (Action)(() => Assert.True(MainGameUICtrl.instance["failed_crash"].target.gameObject.activeSelf)));
 
         Assert.Contains("MainGameUIPanel/curtime: " + Tools.ParseTimeToString(150 * 1000), timeLimit);
@@ -242,7 +198,7 @@ public class MatchTests
     [Fact]
     public void FinishingOutOfTheTopThreeFailsOnRank()
     {
-        Start(2, -20f);
+        Start(2, true);
         string screen = Play("wait 4", Repeat(3, Finish), (Action)(() => Assert.True(MainGameUICtrl.instance["failed_rank"].target.gameObject.activeSelf)));
 
         Assert.Contains("MainGameUIPanel/ranknum: 4", screen);
@@ -254,7 +210,7 @@ public class MatchTests
     [Fact]
     public void PauseResumesRestartsOrLeaves()
     {
-        Start(2, 55f);
+        Start(2);
         string screen = Play("wait 5", "MainGameUIPanel Pause", (Action)(() => Assert.Equal(0f, Time.timeScale)),
             "PauseUICtrl HidePauseUICtrl", (Action)(() => Assert.Equal(1f, Time.timeScale)),
             "MainGameUIPanel Pause", "PauseUICtrl ReloadLevel", "wait 1", "MainGameUIPanel Pause", "PauseUICtrl BackToMenu", "wait 3");
@@ -270,7 +226,7 @@ public class MatchTests
     [Fact]
     public void RestartWithoutStaminaOffersTheStaminaBox()
     {
-        Start(2, 55f);
+        Start(2);
         PlayerInfo player = LocalDataService.GetPlayerInfo();
         player.sp = 5;
         LocalDataService.UpdatePlayerInfo(player);
@@ -286,7 +242,7 @@ public class MatchTests
     [Fact]
     public void WinningSavesTheResultAndOpensTheNextLevel()
     {
-        Start(2, 55f);
+        Start(2);
         DyRoleInfo role = LocalDataService.GetDyRoleById(3);
         role.mileage = 40000;
         LocalDataService.UpdateDyRole(role);
@@ -303,6 +259,40 @@ public class MatchTests
         Assert.True(LocalDataService.GetDyRoleById(3).mileage > 40000 + map.mileage);
         Assert.Contains("RankUpPanel/myrank: NO.", screen);
         Assert.Contains("MainMenuUIPanel/tmoney: " + player.money, screen.Substring(screen.LastIndexOf("[scene] UIGame")));
+        Assert.DoesNotContain("Exception", screen);
+    }
+
+    // The track's items and volumes act when the player's car enters them: a coin, an oil barrel,
+    // a curve, the slopes, a speed-up zone and an NPC route's spawn (a freeze ends on landing, a
+    // hole hides the snow only where there is some).
+    [Fact]
+    public void TheTracksItemsAndVolumesActOnThePlayersCar()
+    {
+        Start(2);
+        string screen = Play("wait 4", "trigger Coin(Clone) Car", "trigger OilBarrel(Clone) Car", "trigger Curve pengzhuang", "trigger SlopeUp pengzhuang",
+            "trigger SlopeDown pengzhuang", "trigger Freeze pengzhuang", "trigger SpeedUp pengzhuang", "trigger 1-1 pengzhuang", "trigger Hole pengzhuang");
+
+        CarCtrl car = GameManager.currentCar;
+        Assert.Equal(new[] { true, true, true }, new[] { car.isCurveRoad, car.isUpSlope, car.isDownSlope });
+        Assert.Equal(2f, car.speedCorrected);
+        Assert.Single(GameManager.instance["carroot"].target.GetComponentsInChildren<CarNPCCtrl>());
+        Assert.Contains("MainGameUIPanel/gold: 1", screen);
+        Assert.Contains("MainGameUIPanel/hp: 280", screen);
+        Assert.DoesNotContain("Exception", screen);
+    }
+
+    // The showroom's test drive: map 13 with no money counted, and its end button back to the menu.
+    [Fact]
+    public void ATestDriveEndsBackInTheMenu()
+    {
+        Start(13);
+        string screen = TestGame.Run("Openning EnterScene", "SelectRoleUIPanel RandomTeamName", "SelectRoleUIPanel ConfirmRoleMan", "wait 3",
+            "MainMenuUIPanel TestDrive", "wait 5", "MainGameUIPanel BackToMenu", "wait 3");
+
+        Assert.Equal(13, GameManager.stMapInfo.id);
+        Assert.Contains("MainGameUIPanel/gold: -", screen);
+        Assert.Contains("[scene] UIGame", screen.Substring(screen.IndexOf("[scene] MainGame")));
+        Assert.False(GameManager.isTestDriveMode);
         Assert.DoesNotContain("Exception", screen);
     }
 
