@@ -55,6 +55,10 @@ public static class Program
             {
                 Player.Key(key, words[0] == "press");
             }
+            else if (words[0] == "touch")
+            {
+                Touch(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
             else
             {
                 Do(words);
@@ -83,6 +87,31 @@ public static class Program
         else if (!trigger && target != null)
         {
             target.SendMessage(words[1], words.Length > 2 ? Argument(target, words[1], words[2]) : null);
+        }
+    }
+
+    // The touch screen's report: one finger, its phase, the object under it and its position. The
+    // object may be a part of one (`MainMenuUIPanel/btn_A`), made at this lookup on a placeholder.
+    static void Touch(string[] words)
+    {
+        TouchPhase phase;
+        float x, y;
+        if (words.Length != 5 || !Enum.TryParse(words[1], true, out phase) || !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            || !float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+        {
+            Player.Out.WriteLine("Not understood: " + string.Join(" ", words));
+            return;
+        }
+        string[] path = words[2].Split('/', 2);
+        GameObject target = Find(path[0]);
+        if (target != null && path.Length > 1)
+        {
+            target = target.transform.Find(path[1])?.gameObject;
+        }
+        if (target != null)
+        {
+            Player.Touch(phase, x, y);
+            UICamera.Touch(phase, target);
         }
     }
 

@@ -64,6 +64,13 @@ public class UICamera : MonoBehaviour
 {
     public static RaycastHit lastHit;
     public static GameObject selectedObject;
+
+    // The start's touch on obj: a touch that begins there selects it; its collider is the hit under the finger.
+    public static void Touch(TouchPhase phase, GameObject obj)
+    {
+        if (phase == TouchPhase.Began) selectedObject = obj;
+        lastHit.collider = (Collider)obj.Own(typeof(Collider)) ?? obj.AddComponent<BoxCollider>();
+    }
 }
 
 public static class NGUITools

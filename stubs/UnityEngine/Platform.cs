@@ -39,17 +39,26 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Nobody touches the screen; keys are held by the start's typed line (Player.Key).
+    // Keys are held and one finger touches the screen by the start's typed lines (Player.Key, Player.Touch).
     public static class Input
     {
         // Each held key with the frame it went down in.
         internal static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
+        // The finger's last report and the frame that sees it; later frames see it Stationary, or gone once it ended.
+        internal static Touch? touch;
+        internal static int touchFrame;
 
-        public static int touchCount { get { return 0; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static int touchCount { get { return touch == null || touch.Value.phase >= TouchPhase.Ended && Player.frame > touchFrame ? 0 : 1; } }
+        // Follows the finger, as on a phone.
+        public static Vector3 mousePosition { get { return touch == null ? Vector3.zero : new Vector3(touch.Value.position.x, touch.Value.position.y); } }
         public static bool GetKey(KeyCode key) { return held.ContainsKey(key); }
         public static bool GetKeyDown(KeyCode key) { return held.TryGetValue(key, out int f) && f == Player.frame; }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+        public static Touch GetTouch(int index)
+        {
+            if (index != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");
+            return Player.frame == touchFrame ? touch.Value : new Touch { position = touch.Value.position, phase = TouchPhase.Stationary };
+        }
     }
 
     public static class SleepTimeout

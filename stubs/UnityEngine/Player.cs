@@ -116,6 +116,15 @@ namespace UnityEngine
             else Input.held.Remove(key);
         }
 
+        // The touch screen's report of one finger at x, y: seen by the next frame, moved by as much as
+        // since the last report.
+        public static void Touch(TouchPhase phase, float x, float y)
+        {
+            Vector2 last = Input.touch?.position ?? new Vector2(x, y);
+            Input.touch = new Touch { phase = phase, position = new Vector2(x, y), deltaPosition = new Vector2(x - last.x, y - last.y) };
+            Input.touchFrame = frame + 1;
+        }
+
         // The physics engine's report: other's collider entered or left obj's trigger.
         public static void Trigger(GameObject obj, GameObject other, bool enter)
         {
@@ -232,6 +241,7 @@ namespace UnityEngine
             Time.deltaTime = 0f;
             AndroidJavaObject.PayAnswersPaid = false;
             Input.held.Clear();
+            Input.touch = null;
             console.EndRepeat();
         }
 
