@@ -139,8 +139,7 @@ namespace UnityEngine
             Type t = null;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(script);
             Component c = part.gameObject.AddComponent(t);
-            FieldInfo f = t.GetField("type");
-            if (type != null) f.SetValue(c, Enum.Parse(f.FieldType, type));
+            if (type != null) t.GetField("type").SetValue(c, Enum.Parse(t.GetField("type").FieldType, type));
             return c;
         }
 
