@@ -82,8 +82,7 @@ public class MainGameResultUICtrl : GameCtrlBase {
 			this["resume"].Set(true);
 			this["restart"].Set(true);
 
-			// On a loss only the race money is saved here; SaveData later adds
-			// settlementData.money again, plus rewardmoney.
+			// On a loss only the race money is paid, here; SaveData pays money only on a win.
 			settlementData.playerinfo.money += settlementData.money;
 			LocalDataService.UpdatePlayerInfo(settlementData.playerinfo);
 		}
@@ -207,9 +206,9 @@ public class MainGameResultUICtrl : GameCtrlBase {
 	}
 	public void SaveData()
 	{
-		// Both reward money and race money are added; on a loss InitData has already added the
-		// race money once.
-		settlementData.playerinfo.money += settlementData.stMapInfo.rewardmoney + settlementData.money;
+		// A win pays the reward money and the race money; a loss had its race money paid in InitData.
+		if(RaceManager.target)
+			settlementData.playerinfo.money += settlementData.stMapInfo.rewardmoney + settlementData.money;
 		settlementData.playerinfo.diamond += diamond;
 
 		// Only a better star result updates the record and achievements; the per-map achievement

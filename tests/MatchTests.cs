@@ -124,19 +124,21 @@ public class MatchTests
     }
 
     // Job 3 and 6: HP run down by a rival's hits destroys the car; the revive offer goes to the
-    // phone, which answers unpaid, so the match fails on HP; the result offers a retry, which pays
-    // the level's stamina and starts it again.
+    // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward;
+    // the result offers a retry, which pays the level's stamina and starts it again.
     [Fact]
     public void AtHPZeroTheUnpaidReviveFailsTheMatch()
     {
         Start(2);
-        string screen = Play("wait 4", Repeat(80, "trigger CarAI Car"),
+        string screen = Play("wait 4", "trigger Coin(Clone) Car", Repeat(80, "trigger CarAI Car"),
             (Action)(() => Assert.NotNull(GameObject.Find("PurchaseBox"))), "PurchaseBox Buy", "wait 6",
             (Action)(() => Assert.Equal(RaceManager.FailedType.HP, RaceManager.failedType)), "MainGameResultUIPanel ReloadLevel", "wait 1");
 
         Assert.Contains("MainGameUIPanel/hp: 0", screen);
         Assert.Contains("phone: Pay", screen);
         Assert.Contains("MainGameResultUIPanel/title: failed", screen);
+        Assert.Contains("MainGameResultUIPanel/reward: 1金币", screen);
+        Assert.Equal(2000 + 1, LocalDataService.GetPlayerInfo().money);
         Assert.Equal(2, screen.Split("[scene] MainGame").Length - 1);
         Assert.Equal(30 - 2 * 5, LocalDataService.GetPlayerInfo().sp);
         Assert.Equal(0, LocalDataService.GetDyMapInfoById(2).star);
