@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,41 +29,12 @@ public class MatchTests
     }
 
     // Plays from the start into the level set up by Start (the match scene loads 0.9 s into the
-    // last of these lines' second), then the steps: typed lines, and checks (Action) run between
-    // them. Returns the screen.
+    // last of these lines' second), then the steps (TestGame.Run's). Returns the screen.
     static string Play(params object[] steps)
     {
-        var queue = new Queue<object>(new object[] { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
+        return TestGame.Run(new object[] { new[] { "Openning EnterScene", "SelectRoleUIPanel SelectRoleMan 2", "SelectRoleUIPanel RandomTeamName",
             "SelectRoleUIPanel ConfirmRoleMan", "wait 3", "MainMenuUIPanel StartGame", "map" + level.ToString("00") + " SelectLevel",
-            "MainMapUIPanel OpenMainConfigureUI", "MainConfigureUIpanel StartGame" });
-        foreach (object step in steps)
-        {
-            foreach (object s in step as string[] ?? new[] { step }) queue.Enqueue(s);
-        }
-        StringWriter output = new StringWriter();
-        Player.Out = output;
-        try
-        {
-            Program.Play(new Steps(queue));
-        }
-        finally
-        {
-            Player.Out = Console.Out;
-        }
-        return output.ToString();
-    }
-
-    sealed class Steps : TextReader
-    {
-        readonly Queue<object> queue;
-
-        public Steps(Queue<object> queue) { this.queue = queue; }
-
-        public override string ReadLine()
-        {
-            while (queue.Count > 0 && queue.Peek() is Action check) ((Action)queue.Dequeue())();
-            return queue.Count > 0 ? (string)queue.Dequeue() : null;
-        }
+            "MainMapUIPanel OpenMainConfigureUI", "MainConfigureUIpanel StartGame" } }.Concat(steps).ToArray());
     }
 
     static string[] Repeat(int n, params string[] lines)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -38,19 +39,38 @@ public static class TestGame
         Program.PointServer(url);
     }
 
-    // Runs the host's input loop on these lines and returns what the game printed.
-    public static string Run(params string[] lines)
+    // Runs the host's input loop on these steps, typed lines (alone or in arrays) and checks
+    // (Action) run between them, and returns what the game printed.
+    public static string Run(params object[] steps)
     {
+        var queue = new Queue<object>();
+        foreach (object step in steps)
+        {
+            foreach (object s in step as string[] ?? new[] { step }) queue.Enqueue(s);
+        }
         StringWriter output = new StringWriter();
         Player.Out = output;
         try
         {
-            Program.Play(new StringReader(string.Join("\n", lines)));
+            Program.Play(new Steps(queue));
         }
         finally
         {
             Player.Out = Console.Out;
         }
         return output.ToString();
+    }
+
+    sealed class Steps : TextReader
+    {
+        readonly Queue<object> queue;
+
+        public Steps(Queue<object> queue) { this.queue = queue; }
+
+        public override string ReadLine()
+        {
+            while (queue.Count > 0 && queue.Peek() is Action check) ((Action)queue.Dequeue())();
+            return queue.Count > 0 ? (string)queue.Dequeue() : null;
+        }
     }
 }

@@ -104,6 +104,8 @@ namespace UnityEngine
             if (path == "MainMapUI/MapChild") go.AddComponent<UISprite>().enabled = false;
             // The role art's contract in SelectRoleUICtrl.ConfirmRoleMan: the team name label starts with its prompt.
             if (path == "MainRoleUI/SelectRoleUIpanel") go.transform.Find("teamname").gameObject.AddComponent<UILabel>().text = "输入车队名称";
+            // The 3D view's contract in MainMenu3DUICtrl: its camera holds RotateTarget, disabled until the CAM1 clip's end calls InitTarget.
+            if (path == "MainMenuUI/MainMenu3DUIPanel") ((Behaviour)Script(go.transform.Find("Camera3D"), "RotateTarget")).enabled = false;
             return go;
         }
 
