@@ -55,6 +55,10 @@ public static class EncryptTool
         {
             throw;
         }
+        finally
+        {
+            desCryptoProvider.Dispose();
+        }
     }
 
     public static string Decrypt(string CypherText)
@@ -80,7 +84,9 @@ public static class EncryptTool
                 var cryptoStream = new CryptoStream(memStream, desCryptoProvider.CreateDecryptor(EncryptKey, EncryptIV), CryptoStreamMode.Read);
                 //创建实例化读取流，并设置编码格式。
                 var cryptoReader = new StreamReader(cryptoStream, Encoding.UTF8);
-                var str = cryptoReader.ReadLine();
+                // Encrypt writes the text as one line: all of it is read, less that line's end.
+                var str = cryptoReader.ReadToEnd();
+                str = str.Substring(0, str.Length - (str.EndsWith("\r\n") ? 2 : 1));
                 cryptoReader.Close();
                 cryptoStream.Close();
                 memStream.Close();
@@ -90,6 +96,10 @@ public static class EncryptTool
         catch (IOException)
         {
             throw;
+        }
+        finally
+        {
+            desCryptoProvider.Dispose();
         }
     }
 

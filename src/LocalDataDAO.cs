@@ -427,7 +427,7 @@ public static class LocalDataDAO
 
     public static E[] GetDBOneColumnValues<T, E>(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
     {
-        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, attchDb.ToString(), DbNickName);
+        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb), DbNickName);
         return (from row in dt.Rows.Cast<DataRow>() select (E)row.FirstOrDefault().Value).ToArray();
     }
 

@@ -91,7 +91,7 @@ public static class Tools
             using (FileStream fileinfo = new FileStream(path, FileMode.Open))
             {
                 StreamReader file = new StreamReader(fileinfo, Encoding.UTF8);
-                string text = file.ReadToEnd();
+                string text = EncryptTool.Decrypt(file.ReadToEnd());
                 file.Close();
                 file.Dispose();
                 fileinfo.Close();
@@ -142,8 +142,7 @@ public static class Tools
             using (FileStream fileinfo = new FileStream(path, FileMode.Create))
             {
                 StreamWriter file = new StreamWriter(fileinfo, Encoding.UTF8);
-                // Only the write side encrypts. Reading this file back with
-                // ReadDecryptStringFromFile returns the encrypted text unchanged.
+                // ReadDecryptStringFromFile decrypts it again.
                 file.Write(EncryptTool.Encrypt(text));
                 file.Flush();
                 file.Close();
@@ -254,8 +253,7 @@ public static class Tools
     /// </summary>
     public static float[] ParseStringToColorRGB(string rgba)
     {
-        // The literal text "null" means no colour. Callers that index the result get a
-        // NullReferenceException in that case.
+        // The literal text "null" means no colour: the callers then leave that colour as it is.
         if (rgba.Equals("null"))
         {
             return null;
@@ -314,8 +312,14 @@ public static class Tools
                 {
                     float[] color = ParseStringToColorRGB(carColors[i][1]);
                     float[] reflectColor = ParseStringToColorRGB(carColors[i][2]);
-                    material.SetColor("_Color", new Color(color[0], color[1], color[2]));
-                    material.SetColor("_ReflectColor", new Color(reflectColor[0], reflectColor[1], reflectColor[2]));
+                    if (color != null)
+                    {
+                        material.SetColor("_Color", new Color(color[0], color[1], color[2]));
+                    }
+                    if (reflectColor != null)
+                    {
+                        material.SetColor("_ReflectColor", new Color(reflectColor[0], reflectColor[1], reflectColor[2]));
+                    }
                 }
             }
         }
@@ -351,8 +355,14 @@ public static class Tools
                 {
                     float[] color = ParseStringToColorRGB(carColors[i][1]);
                     float[] reflectColor = ParseStringToColorRGB(carColors[i][2]);
-                    material.SetColor("_Color", new Color(color[0], color[1], color[2]));
-                    material.SetColor("_ReflectColor", new Color(reflectColor[0], reflectColor[1], reflectColor[2]));
+                    if (color != null)
+                    {
+                        material.SetColor("_Color", new Color(color[0], color[1], color[2]));
+                    }
+                    if (reflectColor != null)
+                    {
+                        material.SetColor("_ReflectColor", new Color(reflectColor[0], reflectColor[1], reflectColor[2]));
+                    }
                 }
             }
         }

@@ -61,9 +61,22 @@ public class WebService : MonoBehaviour
 
         var dic = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-        // Assumes a dataList with at least one entry. Missing keys throw, and the mask is then
-        // never destroyed.
+        if (!dic["code"].ToString().Equals("200"))
+        {
+            MessageBoxCtrl.ShowUp(dic["message"].ToString(), null);
+            Destroy(networkMask);
+            yield break;
+        }
+
         var list = dic["dataList"] as List<object>;
+
+        // An answer with no user in its dataList registers nothing.
+        if (list == null || list.Count == 0)
+        {
+            MessageBoxCtrl.ShowUp("网络异常，请稍后再试！", null);
+            Destroy(networkMask);
+            yield break;
+        }
 
         var data = list[0] as Dictionary<string, object>;
 

@@ -5,8 +5,9 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-// LocalDataDAO's rules through LocalDataService on the database made from the shipped script, and
-// LocalSaveService's settings file; each test starts in a fresh data folder (a first run).
+// LocalDataDAO's rules through LocalDataService on the database made from the shipped script,
+// LocalSaveService's settings file and Tools' encrypted files; each test of the data starts in a
+// fresh data folder (a first run).
 public class DataTests
 {
     [Fact]
@@ -74,6 +75,25 @@ public class DataTests
 
         Assert.Null(LocalDataService.GetStFightPointRankByFightPoint(0));
         Assert.Null(LocalDataService.GetStCarInfoById(50));
+    }
+
+    [Fact]
+    public void AQueryWithAnAttachedDatabaseReadsThatDatabasesFile()
+    {
+        TestGame.Start();
+        LocalDataService.GetPlayerInfo();
+        long[] ids = LocalDataDAO.GetDBOneColumnValues<StCarInfo, long>("select id from s.st_car where id <= 2", DataBaseName.dynamicdb, DataBaseName.staticdb, "s");
+        Assert.Equal(new[] { 1L, 2L }, ids);
+    }
+
+    // The encrypting writer's file reads back through the decrypting reader as the text written, every line of it.
+    [Fact]
+    public void AnEncryptedFileReadsBackAsTheTextWritten()
+    {
+        string file = Path.GetTempFileName();
+        Tools.WriteEncryptStringToFile(file, "第一行\n第二行");
+        Assert.DoesNotContain("第一行", File.ReadAllText(file));
+        Assert.Equal("第一行\n第二行", Tools.ReadDecryptStringFromFile(file));
     }
 
     [Fact]

@@ -69,6 +69,21 @@ public class MenuTests
         Assert.DoesNotContain("Exception: ", output);
     }
 
+    // A colour entry's "null" colour leaves that colour of the material as it was.
+    [Fact]
+    public void AColourEntryWithANullColourLeavesThatColour()
+    {
+        TestGame.Start();
+        TestGame.Run("Openning EnterScene", "SelectRoleUIPanel RandomTeamName", "SelectRoleUIPanel ConfirmRoleMan", "wait 3");
+        GameObject car = MainMenuUICtrl.instance.curCar;
+        Material body = car.transform.Find("cheshen").renderer.materials[0];
+        Color reflect = body.GetColor("_ReflectColor");
+
+        Tools.ChangeCarHighModelColor(car, null, new[] { "cheshen-30,80,200-null" }, 0);
+        Assert.Equal(new Color(30 / 255f, 80 / 255f, 200 / 255f), body.GetColor("_Color"));
+        Assert.Equal(reflect, body.GetColor("_ReflectColor"));
+    }
+
     // Short of coins or diamonds, buying a car or a star opens the matching pack and saves nothing.
     [Fact]
     public void ShowroomOpensAPackWhenMoneyFallsShort()

@@ -92,6 +92,23 @@ public class ServerTests
     }
 
     // With no server listening, the sign-in tap shows the transport error and removes the network mask.
+    // A registration the server refuses (no device id) shows its message and removes the mask.
+    [Fact]
+    public void ARefusedRegistrationShowsItsMessageAndRemovesTheMask()
+    {
+        TestGame.Start();
+        TestGame.UseServer();
+        string output = TestGame.Run(ToMainMenu, (System.Action)(() =>
+        {
+            WebService.macAddress = "";
+            UIManager.instance.StartCoroutine(WebService.FastRegister());
+        }), "wait 1");
+
+        Assert.Contains("MessageBox/content: 缺少设备号！", output);
+        Assert.Null(GameObject.Find("NetworkRequestMask(Clone)"));
+        Assert.DoesNotContain("Exception: ", output);
+    }
+
     [Fact]
     public void ServerDownShowsTheErrorAndRemovesTheMask()
     {
