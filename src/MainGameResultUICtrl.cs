@@ -127,14 +127,14 @@ public class MainGameResultUICtrl : GameCtrlBase {
 		if (RaceManager.target) {
 			StartCoroutine(UpdateTargets());
 		}
-		// Fewer stars wait longer, so controls unlock only after the star animations have had time
-		// to finish.
+		// Each star lights 0.75s after the one before, so more stars wait longer: controls unlock
+		// and the result saves only after the star animations have had time to finish.
 		if(star==3){
-			yield return new WaitForSeconds (0.5f);
+			yield return new WaitForSeconds (2.5f);
 		}else if(star==2){
-			yield return new WaitForSeconds (1f);
+			yield return new WaitForSeconds (1.75f);
 		}else if(star==1){
-			yield return new WaitForSeconds (1.5f);
+			yield return new WaitForSeconds (1f);
 		}
 		SaveData ();
 		this["resume"].Set(true);
@@ -248,13 +248,13 @@ public class MainGameResultUICtrl : GameCtrlBase {
 			}
 		}
 
-		// "00:00.000" marks no recorded best time, so the first time is always taken; afterwards
-		// only a lower time replaces it.
-		if(settlementData.dyMapInfo.btime.Equals("00:00.000"))
+		// "00:00.000" marks no recorded best time, so the first won time is always taken; afterwards
+		// only a lower one replaces it. A lost race records no time.
+		if(RaceManager.target && settlementData.dyMapInfo.btime.Equals("00:00.000"))
 		{
 			settlementData.dyMapInfo.btime = Tools.ParseTimeToString(settlementData.time);
 		}
-		else
+		else if(RaceManager.target)
 			settlementData.dyMapInfo.btime = settlementData.time<Tools.ParseStringToTime(settlementData.dyMapInfo.btime)?Tools.ParseTimeToString(settlementData.time):settlementData.dyMapInfo.btime;
 
 		LocalDataService.UpdatePlayerInfo(settlementData.playerinfo);

@@ -95,8 +95,9 @@ public class MatchTests
     }
 
     // Job 3 and 6: HP run down by a rival's hits destroys the car; the revive offer goes to the
-    // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward;
-    // the result offers a retry, which pays the level's stamina and starts it again.
+    // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward
+    // and no best time; the result offers a retry, which pays the level's stamina and starts it
+    // again.
     [Fact]
     public void AtHPZeroTheUnpaidReviveFailsTheMatch()
     {
@@ -113,6 +114,7 @@ public class MatchTests
         Assert.Equal(2, screen.Split("[scene] MainGame").Length - 1);
         Assert.Equal(30 - 2 * 5, LocalDataService.GetPlayerInfo().sp);
         Assert.Equal(0, LocalDataService.GetDyMapInfoById(2).star);
+        Assert.Equal("00:00.000", LocalDataService.GetDyMapInfoById(2).btime);
         Assert.DoesNotContain("Exception", screen);
     }
 
@@ -210,8 +212,9 @@ public class MatchTests
         Assert.Equal(0, LocalDataService.GetPlayerInfo().sp);
     }
 
-    // Job 6: a won Racing level: three stars for its time, its money and diamonds, the level
-    // passed and the next one opened, the mileage with the rank-up panel, then back to the menu.
+    // Job 6: a won Racing level: three stars for its time (each target saved), its money and
+    // diamonds, the level passed and the next one opened, the mileage with the rank-up panel, then
+    // back to the menu.
     [Fact]
     public void WinningSavesTheResultAndOpensTheNextLevel()
     {
@@ -227,6 +230,7 @@ public class MatchTests
         bool diamonds = screen.Contains("MainGameResultUIPanel/reward: " + map.rewardmoney + "金币 " + map.rewarddiamond + "钻石");
         Assert.Contains("MainGameResultUIPanel/title: successed", screen);
         Assert.Equal(new[] { 0, 3, 1 }, new[] { passed.state, passed.star, LocalDataService.GetDyMapInfoById(3).state });
+        Assert.Equal(new[] { true, true, true }, new[] { passed.target0, passed.target1, passed.target2 });
         Assert.Equal(2000 + map.rewardmoney, player.money);
         Assert.Equal(20 + (diamonds ? map.rewarddiamond : 0), player.diamond);
         Assert.True(LocalDataService.GetDyRoleById(3).mileage > 40000 + map.mileage);
