@@ -118,6 +118,8 @@ public class EffectManager : GameCtrlBase {
 	//车剐蹭的碰撞效果
 	public static void ShowFrictionEffect(GameObject frictionRoot, Vector3 size, Vector3 point1, Vector3 point2,CarBase car)
 	{
+		// An earlier friction effect is removed first, so its objects are not left behind.
+		DestroyFrictionEffect();
 		// isFrict is set on the player car whichever car is passed.
 		GameManager.currentCar.isFrict = true;
 		Vector3 localPos = CalcCollisionDirection(frictionRoot,point1,point2,car);
@@ -192,12 +194,14 @@ public class EffectManager : GameCtrlBase {
 		driftBgm = null;
 		DestroyDriftAudioEffect();
 		// Moving the trail to carroot leaves it on the road for 2 s instead of following the car.
+		// This trail is kept here, since a new drift may replace drift within the 2 s.
+		GameObject trail = drift;
 		if(drift != null)
 		{
 			drift.transform.parent = GameManager.instance["carroot"].target.transform;
 		}
 		yield return new WaitForSeconds (2.0f);
-		Destroy(drift);
+		Destroy(trail);
 	}
 
 	public static void DestroyDriftAudioEffect()

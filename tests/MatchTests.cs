@@ -94,6 +94,17 @@ public class MatchTests
         Assert.DoesNotContain("Exception", screen);
     }
 
+    // Job 3: a drift (the car at speed on a turn button) begun within 2 s of the last one's end
+    // keeps its trail.
+    [Fact]
+    public void ANewDriftKeepsItsTrail()
+    {
+        Start(2);
+        Action speed = () => GameManager.currentCar.rigidbody.velocity = GameManager.currentCar.transform.forward * 50f;
+        Play("wait 4", speed, "MainGameUIPanel TurnRight", (Action)(() => Assert.True(GameManager.currentCar.isDrift)), "MainGameUIPanel StopTurnRight",
+            speed, "MainGameUIPanel TurnRight", "wait 1", (Action)(() => Assert.True(GameManager.currentCar.isDrift && EffectManager.drift != null)));
+    }
+
     // Job 3 and 6: HP run down by a rival's hits destroys the car; the revive offer goes to the
     // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward
     // and no best time; the result offers a retry, which pays the level's stamina and starts it
