@@ -372,9 +372,15 @@ public class CarAICtrl : CarBase
         {
             if (!isDead)
             {
-                GameAudioManager.PlayBGM("game_crash_strike");
+                GameAudioManager.PlayAudio("game_crash_strike");
                 CarKnockDown();
             }
+        }
+    }
+    void OnTriggerStay(Collider other)
+    {
+        if (other.tag.Equals("Car") && !other.GetComponent<CarCtrl>().isInvincible)
+        {
             // Contact with the player that lasts 2 s in a row recovers this car. OnTriggerExit
             // resets the timer.
             if (touchStartTime == 0)

@@ -94,6 +94,21 @@ public class MatchTests
         Assert.DoesNotContain("Exception", screen);
     }
 
+    // Job 3: a rival's hit is a sound, not music: with sounds off and music on it plays nothing (a
+    // blank clip's sound goes at the end of the frame, so the hit is looked at within it).
+    [Fact]
+    public void WithSoundsOffARivalsHitIsSilent()
+    {
+        Start(2);
+        Play("wait 4", (Action)(() =>
+        {
+            UIManager.SoundLock = false;
+            UIManager.MusicLock = true;
+            Player.Trigger(GameObject.Find("CarAI"), GameObject.Find("Car"), true);
+            Assert.Null(GameObject.Find("game_crash_strike"));
+        }));
+    }
+
     // Job 3: a drift (the car at speed on a turn button) begun within 2 s of the last one's end
     // keeps its trail.
     [Fact]
