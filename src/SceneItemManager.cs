@@ -16,12 +16,12 @@ public class SceneItemManager : GameCtrlBase {
 	void Start () {
 		instance = this;
 		
-		coinNum = 0;
-		
 		adsorbDistance = 2f;
 		
 		switch(name){
 		case "Coins":
+			// Only the coin root counts coins, so only it starts the count again.
+			coinNum = 0;
 			InitSceneCoins();
 			break;
 		case "SpeedUpZones":

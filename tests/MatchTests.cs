@@ -45,8 +45,8 @@ public class MatchTests
     }
 
     // Job 1: the chosen level's match is built from its data: render settings, the player's car
-    // with its HP, the rivals of enemy_1..5, the camera on the car, the minimap, and the HUD with
-    // the player's stock, the laps and the target.
+    // with its HP, the rivals of enemy_1..5, the camera on the car, the minimap, the track's two
+    // coins counted, and the HUD with the player's stock, the laps and the target.
     [Fact]
     public void StartingALevelBuildsItsMatch()
     {
@@ -61,6 +61,7 @@ public class MatchTests
         Assert.Equal(1 + rivals, GameManager.cars.Count);
         Assert.Same(GameManager.currentCar["cameraviewpoint"].target.transform, CarCamera.instance.target);
         Assert.NotNull(MiniMapManager.minimapCamera);
+        Assert.Equal(2, SceneItemManager.coinNum);
         Assert.Contains("MainGameUIPanel/hp: " + LocalDataService.GetDyCarInfoByStId(1).hp, screen);
         Assert.Contains("MainGameUIPanel/num1: 2", screen);
         Assert.Contains("MainGameUIPanel/totalracenum: " + map.laps, screen);
