@@ -45,8 +45,8 @@ public class MatchTests
     }
 
     // Job 1: the chosen level's match is built from its data: render settings, the player's car
-    // with its HP, the rivals of enemy_1..5, the camera on the car, the minimap, and the HUD with
-    // the player's stock, the laps and the target.
+    // with its HP, the rivals of enemy_1..5, the camera on the car, the minimap, the track's two
+    // coins counted, and the HUD with the player's stock, the laps and the target.
     [Fact]
     public void StartingALevelBuildsItsMatch()
     {
@@ -61,6 +61,7 @@ public class MatchTests
         Assert.Equal(1 + rivals, GameManager.cars.Count);
         Assert.Same(GameManager.currentCar["cameraviewpoint"].target.transform, CarCamera.instance.target);
         Assert.NotNull(MiniMapManager.minimapCamera);
+        Assert.Equal(2, SceneItemManager.coinNum);
         Assert.Contains("MainGameUIPanel/hp: " + LocalDataService.GetDyCarInfoByStId(1).hp, screen);
         Assert.Contains("MainGameUIPanel/num1: 2", screen);
         Assert.Contains("MainGameUIPanel/totalracenum: " + map.laps, screen);
@@ -94,9 +95,36 @@ public class MatchTests
         Assert.DoesNotContain("Exception", screen);
     }
 
+    // Job 3: a rival's hit is a sound, not music: with sounds off and music on it plays nothing (a
+    // blank clip's sound goes at the end of the frame, so the hit is looked at within it).
+    [Fact]
+    public void WithSoundsOffARivalsHitIsSilent()
+    {
+        Start(2);
+        Play("wait 4", (Action)(() =>
+        {
+            UIManager.SoundLock = false;
+            UIManager.MusicLock = true;
+            Player.Trigger(GameObject.Find("CarAI"), GameObject.Find("Car"), true);
+            Assert.Null(GameObject.Find("game_crash_strike"));
+        }));
+    }
+
+    // Job 3: a drift (the car at speed on a turn button) begun within 2 s of the last one's end
+    // keeps its trail.
+    [Fact]
+    public void ANewDriftKeepsItsTrail()
+    {
+        Start(2);
+        Action speed = () => GameManager.currentCar.rigidbody.velocity = GameManager.currentCar.transform.forward * 50f;
+        Play("wait 4", speed, "MainGameUIPanel TurnRight", (Action)(() => Assert.True(GameManager.currentCar.isDrift)), "MainGameUIPanel StopTurnRight",
+            speed, "MainGameUIPanel TurnRight", "wait 1", (Action)(() => Assert.True(GameManager.currentCar.isDrift && EffectManager.drift != null)));
+    }
+
     // Job 3 and 6: HP run down by a rival's hits destroys the car; the revive offer goes to the
-    // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward;
-    // the result offers a retry, which pays the level's stamina and starts it again.
+    // phone, which answers unpaid, so the match fails on HP and pays the coin picked up, no reward
+    // and no best time; the result offers a retry, which pays the level's stamina and starts it
+    // again.
     [Fact]
     public void AtHPZeroTheUnpaidReviveFailsTheMatch()
     {
@@ -113,6 +141,7 @@ public class MatchTests
         Assert.Equal(2, screen.Split("[scene] MainGame").Length - 1);
         Assert.Equal(30 - 2 * 5, LocalDataService.GetPlayerInfo().sp);
         Assert.Equal(0, LocalDataService.GetDyMapInfoById(2).star);
+        Assert.Equal("00:00.000", LocalDataService.GetDyMapInfoById(2).btime);
         Assert.DoesNotContain("Exception", screen);
     }
 
@@ -210,8 +239,9 @@ public class MatchTests
         Assert.Equal(0, LocalDataService.GetPlayerInfo().sp);
     }
 
-    // Job 6: a won Racing level: three stars for its time, its money and diamonds, the level
-    // passed and the next one opened, the mileage with the rank-up panel, then back to the menu.
+    // Job 6: a won Racing level: three stars for its time (each target saved), its money and
+    // diamonds, the level passed and the next one opened, the mileage with the rank-up panel, then
+    // back to the menu.
     [Fact]
     public void WinningSavesTheResultAndOpensTheNextLevel()
     {
@@ -227,6 +257,7 @@ public class MatchTests
         bool diamonds = screen.Contains("MainGameResultUIPanel/reward: " + map.rewardmoney + "金币 " + map.rewarddiamond + "钻石");
         Assert.Contains("MainGameResultUIPanel/title: successed", screen);
         Assert.Equal(new[] { 0, 3, 1 }, new[] { passed.state, passed.star, LocalDataService.GetDyMapInfoById(3).state });
+        Assert.Equal(new[] { true, true, true }, new[] { passed.target0, passed.target1, passed.target2 });
         Assert.Equal(2000 + map.rewardmoney, player.money);
         Assert.Equal(20 + (diamonds ? map.rewarddiamond : 0), player.diamond);
         Assert.True(LocalDataService.GetDyRoleById(3).mileage > 40000 + map.mileage);
