@@ -99,10 +99,6 @@ public class RankManager: GameCtrlBase {
     public static void UpdateFightPointRank() {
         // 查出自己在战斗力排行榜的数据
         StFightPointRank stMyFightPointRank = LocalDataService.GetMyStFightPointRank(UIManager.instance.playerInfo.teamname);
-        // 自己为第1排除在此方法
-        if(stMyFightPointRank.rank == 1) {
-        	return;
-        }
         // The strongest owned car by Tools.CalcFightPoint sets the new value. The stored
         // fightpoint is only ever raised here, never lowered.
         int maxFP = 0;
@@ -121,18 +117,22 @@ public class RankManager: GameCtrlBase {
         if(maxFP > UIManager.instance.playerInfo.fightpoint) {
             UIManager.instance.playerInfo.fightpoint = maxFP;
             LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
+            // 自己为第1时不移动排行榜
+            if(stMyFightPointRank.rank == 1) {
+            	return;
+            }
 
             // 设置车队适合的战斗力排行榜
             StFightPointRank stFightPointRank = LocalDataService.GetStFightPointRankByFightPoint(UIManager.instance.playerInfo.fightpoint);
             // If the matching row is already the player's own, nothing is moved.
             if(!stFightPointRank.name.Equals(stMyFightPointRank.name)) {
                 // For targets in the top 49, the rows from maxRank down to the target id each move
-                // one id lower. With the player at id 50 and a target of 10, rows 50..10 are
-                // copied into 51..11, and the player then takes id 10.
+                // one id lower. With the player at id 50 and a target of 10, rows 49..10 are
+                // copied into 50..11, and the player then takes id 10.
                 if(stFightPointRank.rank <= 49) {
-                    int maxRank = stMyFightPointRank.id <= 50 ? stMyFightPointRank.id : 50; // 枚举的极大值
-                    // The player's row is parked at id 999999 so that the shift loop never reads
-                    // or writes it by id.
+                    int maxRank = stMyFightPointRank.id - 1; // 枚举的极大值
+                    // No row has id 999999, so this update changes nothing: the player's old row
+                    // stays and the shift loop writes the row above it into it.
                     stMyFightPointRank.id = 999999; // 消除当前的识别号
                     LocalDataService.UpdateStFightPointRank(stMyFightPointRank); // 避免本身的数据被覆盖
                     // The loop runs from high to low so each row is copied before the row above
@@ -154,6 +154,13 @@ public class RankManager: GameCtrlBase {
                     LocalDataService.UpdateStFightPointRank(stMyFightPointRank);
                 }
                 else {
+                    // 目标车队换到自己原来的位置
+                    StFightPointRank tmpRank = LocalDataService.GetStFightPointRankById(stMyFightPointRank.id);
+                    tmpRank.name = stFightPointRank.name;
+                    tmpRank.car = stFightPointRank.car;
+                    tmpRank.quality = stFightPointRank.quality;
+                    tmpRank.fightpoint = stFightPointRank.fightpoint;
+                    LocalDataService.UpdateStFightPointRank(tmpRank);
                     stFightPointRank.name = UIManager.instance.playerInfo.teamname;
                     stFightPointRank.car = LocalDataService.GetStCarInfoById(maxDyCar.st_id).name;
                     stFightPointRank.quality = maxDyCar.star;
@@ -171,15 +178,15 @@ public class RankManager: GameCtrlBase {
         if(stMyMileageRank.rank == 1) {
         	return false;
         }
-        stMyMileageRank.mileage = LocalDataService.GetDyRoleById(UIManager.instance.playerInfo.selectroleid).mileage;
+        stMyMileageRank.mileage = LocalDataService.GetDyRoleById(UIManager.instance.playerInfo.selectroleid).mileage / 1000;
         // 查询使用此里程数应该在的位置
-        StMileageRank stMileageRank = LocalDataService.GetStMileageRankByMileage(stMyMileageRank.mileage / 1000);
+        StMileageRank stMileageRank = LocalDataService.GetStMileageRankByMileage(stMyMileageRank.mileage);
         // The row moves only to another team's row whose rank is no worse than the player's. The
         // rank-up panel opens before the table is rewritten.
         if(!stMileageRank.name.Equals(stMyMileageRank.name) && stMileageRank.rank <= stMyMileageRank.rank) {
             RankUpManager.OpenRankUpPanel(GameManager.instance["uiroot"].target.gameObject, stMyMileageRank, stMileageRank, MainGameResultUICtrl.OpenMainGameResultUI);
             if(stMileageRank.rank <= 49) {
-                int maxRank = stMyMileageRank.id <= 50 ? stMyMileageRank.id : 50; // 枚举的极大值
+                int maxRank = stMyMileageRank.id - 1; // 枚举的极大值
                 stMyMileageRank.id = 999999; // 消除当前的识别号
                 LocalDataService.UpdateStMileageRank(stMyMileageRank); // 避免本身的数据被覆盖
                 for(int i = maxRank; i >= stMileageRank.id; i --) {
@@ -195,6 +202,11 @@ public class RankManager: GameCtrlBase {
                 return true;
             }
             else {
+                // 目标车手换到自己原来的位置
+                StMileageRank tmpRank = LocalDataService.GetStMileageRankById(stMyMileageRank.id);
+                tmpRank.name = stMileageRank.name;
+                tmpRank.mileage = stMileageRank.mileage;
+                LocalDataService.UpdateStMileageRank(tmpRank);
                 stMyMileageRank.id = stMileageRank.id;
                 stMyMileageRank.rank = stMileageRank.rank;
                 LocalDataService.UpdateStMileageRank(stMyMileageRank);

@@ -27,14 +27,13 @@ public class RankUpManager : GameCtrlBase
     {
         this["enemyrank"].Set("NO." + enemyMileRank.rank);
         this["enemyname"].Set(enemyMileRank.name);
-        // The enemy mileage is shown multiplied by 1000, while the player's mileage is shown as
-        // stored.
+        // Both rows store mileage in thousands, so both are shown multiplied by 1000.
         this["enemymileage"].Set(enemyMileRank.mileage * 1000);
 
         this["myrank"].Set("NO." + myMileRank.rank);
         this["myhead"].Set("rolehead" + GameManager.playerInfo.selectroleid);
         this["myname"].Set(myMileRank.name);
-        this["mymileage"].Set(myMileRank.mileage);
+        this["mymileage"].Set(myMileRank.mileage * 1000);
 
         StartCoroutine(OnDismiss());
         base.Init();

@@ -211,7 +211,8 @@ public class MatchTests
     }
 
     // Job 6: a won Racing level: three stars for its time, its money and diamonds, the level
-    // passed and the next one opened, the mileage with the rank-up panel, then back to the menu.
+    // passed and the next one opened, the mileage with the rank-up panel (the player's row in
+    // thousands, rivals 42 to 51 one place down), then back to the menu.
     [Fact]
     public void WinningSavesTheResultAndOpensTheNextLevel()
     {
@@ -231,6 +232,8 @@ public class MatchTests
         Assert.Equal(20 + (diamonds ? map.rewarddiamond : 0), player.diamond);
         Assert.True(LocalDataService.GetDyRoleById(3).mileage > 40000 + map.mileage);
         Assert.Contains("RankUpPanel/myrank: NO.", screen);
+        Assert.Equal(LocalDataService.GetDyRoleById(3).mileage / 1000, LocalDataService.GetMyStMileageRank(player.teamname).mileage);
+        Assert.Equal("车手51", LocalDataService.GetStMileageRankById(52).name);
         Assert.Contains("MainMenuUIPanel/tmoney: " + player.money, screen.Substring(screen.LastIndexOf("[scene] UIGame")));
         Assert.DoesNotContain("Exception", screen);
     }

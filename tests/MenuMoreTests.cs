@@ -101,8 +101,8 @@ public class MenuMoreTests
         Assert.Null(GameObject.Find("AchievementPanel/normalachievements"));
     }
 
-    // Four star upgrades lift the player's fight points past rival 49, who moves down one place;
-    // the mileage tab shows the player's own mileage rank.
+    // Four star upgrades lift the player's fight points past rivals 51, 50 and 49, who each move
+    // down one place, none lost or doubled; the mileage tab shows the player's own mileage rank.
     [Fact]
     public void UpgradesRaiseThePlayersFightPointRank()
     {
@@ -115,7 +115,37 @@ public class MenuMoreTests
         Assert.Contains("RankPanel/myrank: NO.132254", output);
         Assert.Contains("RankPanel/rankgrid/RankChild/num: 204000", output);
         Assert.Equal("车队49", LocalDataService.GetStFightPointRankById(50).name);
+        Assert.Equal("车队50", LocalDataService.GetStFightPointRankById(51).name);
+        Assert.Equal("车队51", LocalDataService.GetStFightPointRankById(52).name);
         Assert.Equal(7548, LocalDataService.GetPlayerInfo().fightpoint);
+    }
+
+    // A first car strong enough for place 49 moves rivals 49 to 51 down one place.
+    [Fact]
+    public void AStrongFirstCarMovesTheRivalsBelowDown()
+    {
+        Played(300);
+        TestGame.Run("Openning EnterScene", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow",
+            "MainMenuUIPanel BuyCar");
+
+        Assert.Equal(49, LocalDataService.GetMyStFightPointRank(LocalDataService.GetPlayerInfo().teamname).id);
+        Assert.Equal("车队50", LocalDataService.GetStFightPointRankById(51).name);
+        Assert.Equal("车队51", LocalDataService.GetStFightPointRankById(52).name);
+    }
+
+    // A player ranked first still has a stronger car's fight points saved, and stays first.
+    [Fact]
+    public void UpgradesOfThePlayerRankedFirstRaiseTheirFightPoints()
+    {
+        Played(100);
+        StFightPointRank first = LocalDataService.GetStFightPointRankById(1);
+        first.name = LocalDataService.GetPlayerInfo().teamname;
+        first.fightpoint = 6540;
+        LocalDataService.UpdateStFightPointRank(first);
+        TestGame.Run("Openning EnterScene", "MainMenuUIPanel Compose");
+
+        Assert.True(LocalDataService.GetPlayerInfo().fightpoint > 6540);
+        Assert.Equal(1, LocalDataService.GetMyStFightPointRank(first.name).id);
     }
 
     // The settings switch music and sound off, saved and applied to the menu music, and shown so
