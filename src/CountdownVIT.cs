@@ -158,19 +158,19 @@ public class CountdownVit : GameCtrlBase
         else
         {
             // When the countdown runs below zero, one point is added and the countdown restarts at
-            // 5 seconds.
+            // 14, so a point comes every 15 seconds, as offline.
             if (vitNum < 7)
             {
                 vitNum++;
                 if (vitNum == 7)
                 {
                     this["minute"].Set("00");
-                    this["second"].Set("05");
-                    vitTime = 5;
+                    this["second"].Set("14");
+                    vitTime = 14;
                 }
                 else
                 {
-                    vitTime = 5;
+                    vitTime = 14;
                 }
                 GetVit(vitNum);
             }

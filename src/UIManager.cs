@@ -119,9 +119,8 @@ public class UIManager : GameCtrlBase
         {
             dt1 = DateTime.Now;
         }
-        // .Minutes is the minutes component only, 0–59, so time offline beyond an hour is not all
-        // counted. For example, 2h10m gives 10.
-        rewardSp = DateTime.Now.Subtract(dt1).Minutes;
+        // One point for each whole minute offline. For example, 2h10m gives 130.
+        rewardSp = (int)DateTime.Now.Subtract(dt1).TotalMinutes;
         if (rewardSp > 0 && playerInfo.sp < 99)
         {
             if (rewardSp + playerInfo.sp > 99)

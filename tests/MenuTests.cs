@@ -116,6 +116,14 @@ public class MenuTests
         Assert.Equal(41, LocalDataService.GetPlayerInfo().sp);
     }
 
+    // Whole hours offline count too: 1h05m give 65 points.
+    [Fact]
+    public void StaminaCountsHoursOffline()
+    {
+        Chosen(2000, 20, 20, DateTime.Now.AddMinutes(-65).ToString());
+        Assert.Contains("MainMenuUIPanel/vit: 85", TestGame.Run("Openning EnterScene"));
+    }
+
     // Stamina stops at 99, offline and by the tick.
     [Fact]
     public void StaminaStopsAt99()
