@@ -147,6 +147,11 @@ public class AchievementChild:GameCtrlBase
                 UIManager.instance.playerInfo.diamond += achievement.rewardnum;
                 LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
                 break;
+            case "car":
+                // 车魂加到该车的魂配件上
+                ComponentInfo soul = LocalDataService.GetObjectComponentInfoBycarStId(achievement.rewardid);
+                LocalDataService.UpdateComponentInfoById(soul.id, soul.num + achievement.rewardnum);
+                break;
         }
         //弹出对话框提示
         MessageBoxCtrl.ShowUp(string.Format("恭喜你，获得{0}！", achievement.rewardcontent), null);

@@ -37,12 +37,12 @@ public class AchievementManager : GameCtrlBase
         UpdateTopUI();    
         
         // When opened by something other than the button, the tab follows what was just completed:
-        // any completed id of 19 or lower shows the level tab, otherwise the general tab.
+        // any completed id of 21 or lower shows the level tab, otherwise the general tab.
         if (!isEnterByButton)
         {
             foreach (Achievement achievement in completedAchievements)
             {
-                if (achievement.id <= 19)
+                if (achievement.id <= 21)
                 {
                     isLevel = true;
                     firstPanel = true;

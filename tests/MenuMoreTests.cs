@@ -80,14 +80,18 @@ public class MenuMoreTests
     }
 
     // A first star upgrade completes its achievement: the box pops up and leads to the general
-    // list, where the reward is claimed and saved once; the tabs switch between the two lists.
+    // list, where the reward is claimed and saved once, and a completed car reward gives that
+    // car's soul; the tabs switch between the two lists.
     [Fact]
     public void AnAchievementPopsUpAndItsRewardIsClaimedOnce()
     {
         Played(100);
+        Achievement carSoul = LocalDataService.GetAllAchievements()[26];
+        carSoul.iscomplete = true;
+        LocalDataService.UpdateAchievement(carSoul);
         string output = TestGame.Run("Openning EnterScene", "MainMenuUIPanel Compose", "AchievementBox OpenAchievementUI",
             "037AchievementChild/gainbtn OnClick", "MessageBox OnOk", "037AchievementChild/gainbtn OnClick",
-            "AchievementPanel SwtichAchievements 0");
+            "027AchievementChild/gainbtn OnClick", "MessageBox OnOk", "AchievementPanel SwtichAchievements 0");
 
         Assert.Contains("AchievementBox/content: 首次强化车辆", output);
         Assert.Contains("normalachievements/136AchievementChild/progresslabel: 50/1000", output);
@@ -97,6 +101,7 @@ public class MenuMoreTests
         Assert.Contains("AchievementPanel/diamond: 60", output);
         Assert.Equal(100 - 50 + 10, LocalDataService.GetPlayerInfo().diamond);
         Assert.True(LocalDataService.GetAllAchievements()[36].isgain);
+        Assert.Equal(1, LocalDataService.GetObjectComponentInfoBycarStId(carSoul.rewardid).num);
         Assert.NotNull(GameObject.Find("AchievementPanel/levelachievements"));
         Assert.Null(GameObject.Find("AchievementPanel/normalachievements"));
     }
