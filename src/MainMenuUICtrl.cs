@@ -359,9 +359,7 @@ public class MainMenuUICtrl : GameCtrlBase
                     // px enters 3D view. Movement of 20-30 px does nothing.
                     if (Mathf.Abs(Input.GetTouch(0).position.x - initPosX) > 30)
                     {
-                        // The direction check uses the mouse position here but the touch position
-                        // below. On touch devices these may not match.
-                        if (Input.mousePosition.x - initPosX > 0 && !isEnter3D)
+                        if (Input.GetTouch(0).position.x - initPosX > 0 && !isEnter3D)
                         {
                             RightArrow();
                         }
@@ -681,9 +679,8 @@ public class MainMenuUICtrl : GameCtrlBase
     {
         if (dyCar != null)
         {
-            // Uses the index from the last UpdateDyCarInfo call, not this car's colour. When
-            // called from InitAllCars it depends on earlier state.
-            this["cselectframe"].target.transform.localPosition = this[index.ToString()].target.transform.localPosition;
+            // The frame sits on this car's stored colour button.
+            this["cselectframe"].target.transform.localPosition = this[dyCar.color.ToString()].target.transform.localPosition;
             Tools.ChangeCarHighModelColor(car, dyCar, colors, dyCar.color);
         }
         else
@@ -829,8 +826,7 @@ public class MainMenuUICtrl : GameCtrlBase
         this["recommended1"].Set(false);
         this["recommended2"].Set(false);
 
-        // index keeps its previous value if quality is not one of S/A/B/C. It is also read by
-        // UpdateCarColor to place the colour frame.
+        // index keeps its previous value if quality is not one of S/A/B/C.
         if (car.quality == "S")
         {
             index = 0;

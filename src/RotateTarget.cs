@@ -37,7 +37,7 @@ public class RotateTarget : MonoBehaviour {
             // localEulerAngles.x reads 0..360, so a pitch just below zero shows as about 350 and
             // counts as past yMaxLimit.
             if(transform.localEulerAngles.x <= yMinLimit) {
-                if(Input.GetTouch(0).deltaPosition.x >= 0) {
+                if(Input.GetTouch(0).deltaPosition.y >= 0) {
                     currentYSpeed = 0;
                 }
             }

@@ -31,6 +31,9 @@ public class TouchTests
                 Assert.Same(MainMenuUICtrl.instance.curCar.transform, camera.GetComponent<RotateTarget>().rotTarget);
                 Assert.NotEqual(before, camera.rotation);
             }),
+            // A short drag up brings the pitch to its lower limit; a drag down and right raises it.
+            "touch moved MainMenuUIPanel/carBoxCollider 700 363", "touch moved MainMenuUIPanel/carBoxCollider 760 300",
+            (Action)(() => Assert.InRange(camera.localEulerAngles.x, 20f, 90f)),
             "touch ended MainMenuUIPanel/carBoxCollider 700 360", "MainMenuUIPanel OpenMainMenuUI",
             (Action)(() =>
             {
