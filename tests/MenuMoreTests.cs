@@ -80,14 +80,18 @@ public class MenuMoreTests
     }
 
     // A first star upgrade completes its achievement: the box pops up and leads to the general
-    // list, where the reward is claimed and saved once; the tabs switch between the two lists.
+    // list, where the reward is claimed and saved once, and a completed car reward gives that
+    // car's soul; the tabs switch between the two lists.
     [Fact]
     public void AnAchievementPopsUpAndItsRewardIsClaimedOnce()
     {
         Played(100);
+        Achievement carSoul = LocalDataService.GetAllAchievements()[26];
+        carSoul.iscomplete = true;
+        LocalDataService.UpdateAchievement(carSoul);
         string output = TestGame.Run("Openning EnterScene", "MainMenuUIPanel Compose", "AchievementBox OpenAchievementUI",
             "037AchievementChild/gainbtn OnClick", "MessageBox OnOk", "037AchievementChild/gainbtn OnClick",
-            "AchievementPanel SwtichAchievements 0");
+            "027AchievementChild/gainbtn OnClick", "MessageBox OnOk", "AchievementPanel SwtichAchievements 0");
 
         Assert.Contains("AchievementBox/content: 首次强化车辆", output);
         Assert.Contains("normalachievements/136AchievementChild/progresslabel: 50/1000", output);
@@ -97,12 +101,13 @@ public class MenuMoreTests
         Assert.Contains("AchievementPanel/diamond: 60", output);
         Assert.Equal(100 - 50 + 10, LocalDataService.GetPlayerInfo().diamond);
         Assert.True(LocalDataService.GetAllAchievements()[36].isgain);
+        Assert.Equal(1, LocalDataService.GetObjectComponentInfoBycarStId(carSoul.rewardid).num);
         Assert.NotNull(GameObject.Find("AchievementPanel/levelachievements"));
         Assert.Null(GameObject.Find("AchievementPanel/normalachievements"));
     }
 
-    // Four star upgrades lift the player's fight points past rival 49, who moves down one place;
-    // the mileage tab shows the player's own mileage rank.
+    // Four star upgrades lift the player's fight points past rivals 51, 50 and 49, who each move
+    // down one place, none lost or doubled; the mileage tab shows the player's own mileage rank.
     [Fact]
     public void UpgradesRaiseThePlayersFightPointRank()
     {
@@ -115,7 +120,37 @@ public class MenuMoreTests
         Assert.Contains("RankPanel/myrank: NO.132254", output);
         Assert.Contains("RankPanel/rankgrid/RankChild/num: 204000", output);
         Assert.Equal("车队49", LocalDataService.GetStFightPointRankById(50).name);
+        Assert.Equal("车队50", LocalDataService.GetStFightPointRankById(51).name);
+        Assert.Equal("车队51", LocalDataService.GetStFightPointRankById(52).name);
         Assert.Equal(7548, LocalDataService.GetPlayerInfo().fightpoint);
+    }
+
+    // A first car strong enough for place 49 moves rivals 49 to 51 down one place.
+    [Fact]
+    public void AStrongFirstCarMovesTheRivalsBelowDown()
+    {
+        Played(300);
+        TestGame.Run("Openning EnterScene", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow",
+            "MainMenuUIPanel BuyCar");
+
+        Assert.Equal(49, LocalDataService.GetMyStFightPointRank(LocalDataService.GetPlayerInfo().teamname).id);
+        Assert.Equal("车队50", LocalDataService.GetStFightPointRankById(51).name);
+        Assert.Equal("车队51", LocalDataService.GetStFightPointRankById(52).name);
+    }
+
+    // A player ranked first still has a stronger car's fight points saved, and stays first.
+    [Fact]
+    public void UpgradesOfThePlayerRankedFirstRaiseTheirFightPoints()
+    {
+        Played(100);
+        StFightPointRank first = LocalDataService.GetStFightPointRankById(1);
+        first.name = LocalDataService.GetPlayerInfo().teamname;
+        first.fightpoint = 6540;
+        LocalDataService.UpdateStFightPointRank(first);
+        TestGame.Run("Openning EnterScene", "MainMenuUIPanel Compose");
+
+        Assert.True(LocalDataService.GetPlayerInfo().fightpoint > 6540);
+        Assert.Equal(1, LocalDataService.GetMyStFightPointRank(first.name).id);
     }
 
     // The settings switch music and sound off, saved and applied to the menu music, and shown so

@@ -119,16 +119,17 @@ public class MenuTests
         Assert.False(MainMenuUICtrl.needRecommended);
     }
 
-    // Ten minutes offline give ten points on start; each tick gives one more, shown and saved.
+    // An hour and five minutes offline give 65 points on start; each tick gives one more, shown and
+    // saved.
     [Fact]
     public void StaminaGrowsOfflineAndByTheTick()
     {
-        Chosen(2000, 20, 30, DateTime.Now.AddMinutes(-10).ToString());
+        Chosen(2000, 20, 20, DateTime.Now.AddMinutes(-65).ToString());
         string output = TestGame.Run("Openning EnterScene", "wait 61");
 
-        Assert.Contains("MainMenuUIPanel/vit: 40", output);
-        Assert.Contains("MainMenuUIPanel/vit: 41", output);
-        Assert.Equal(41, LocalDataService.GetPlayerInfo().sp);
+        Assert.Contains("MainMenuUIPanel/vit: 85", output);
+        Assert.Contains("MainMenuUIPanel/vit: 86", output);
+        Assert.Equal(86, LocalDataService.GetPlayerInfo().sp);
     }
 
     // Stamina stops at 99, offline and by the tick.
