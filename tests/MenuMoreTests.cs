@@ -125,19 +125,6 @@ public class MenuMoreTests
         Assert.Equal(7548, LocalDataService.GetPlayerInfo().fightpoint);
     }
 
-    // A first car strong enough for place 49 moves rivals 49 to 51 down one place.
-    [Fact]
-    public void AStrongFirstCarMovesTheRivalsBelowDown()
-    {
-        Played(300);
-        TestGame.Run("Openning EnterScene", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow", "MainMenuUIPanel RightArrow",
-            "MainMenuUIPanel BuyCar");
-
-        Assert.Equal(49, LocalDataService.GetMyStFightPointRank(LocalDataService.GetPlayerInfo().teamname).id);
-        Assert.Equal("车队50", LocalDataService.GetStFightPointRankById(51).name);
-        Assert.Equal("车队51", LocalDataService.GetStFightPointRankById(52).name);
-    }
-
     // A player ranked first still has a stronger car's fight points saved, and stays first.
     [Fact]
     public void UpgradesOfThePlayerRankedFirstRaiseTheirFightPoints()

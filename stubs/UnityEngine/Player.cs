@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> timed = new List<KeyValuePair<Object, double>>();
         static List<Component> waking = new List<Component>();
         static List<Action> nextFrame = new List<Action>();
+        static readonly List<KeyValuePair<GameObject, Collider>> contacts = new List<KeyValuePair<GameObject, Collider>>();
         static bool building;
         static int pendingLoad = -1;
         static double fixedTime;
@@ -125,14 +126,22 @@ namespace UnityEngine
             Input.touchFrame = frame + 1;
         }
 
-        // The physics engine's report: other's collider entered or left obj's trigger.
+        // The physics engine's report: other's collider entered or left obj's trigger. While it stays
+        // in, each physics step tells obj OnTriggerStay.
         public static void Trigger(GameObject obj, GameObject other, bool enter)
         {
             Collider col = (Collider)other.Own(typeof(Collider)) ?? other.AddComponent<BoxCollider>();
+            contacts.RemoveAll(p => p.Key == obj && p.Value == col);
+            if (enter) contacts.Add(new KeyValuePair<GameObject, Collider>(obj, col));
+            Tell(obj, enter ? "OnTriggerEnter" : "OnTriggerExit", col);
+        }
+
+        static void Tell(GameObject obj, string message, Collider col)
+        {
             if (!obj.activeInHierarchy) return;
             foreach (Component c in obj.components.ToArray())
             {
-                if (c is MonoBehaviour && !c.destroyed) Send(c, enter ? "OnTriggerEnter" : "OnTriggerExit", col);
+                if (c is MonoBehaviour && !c.destroyed) Send(c, message, col);
             }
         }
 
@@ -165,6 +174,7 @@ namespace UnityEngine
                 tick = frame * 4 + FixedPhase;
                 Time.deltaTime = FixedStep;
                 Each("FixedUpdate");
+                foreach (var p in contacts.ToArray()) if (Object.Alive(p.Key) && Object.Alive(p.Value)) Tell(p.Key, "OnTriggerStay", p.Value);
                 Resume(FixedPhase);
                 Time.deltaTime = (float)dt;
             }
@@ -232,6 +242,7 @@ namespace UnityEngine
             timed.Clear();
             waking.Clear();
             nextFrame.Clear();
+            contacts.Clear();
             Resources.cache.Clear();
             building = false;
             pendingLoad = -1;
