@@ -17,7 +17,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, primary[0], EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectStCarInfoById<T>(object id)
@@ -29,7 +29,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, primary[0], EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectDyCarInfoByStId<T>(object stId)
@@ -43,7 +43,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, "st_id", EscapeSQL(stId)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectStMapInfoById<T>(object id)
@@ -55,7 +55,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, primary[0], EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectDyMapInfoById<T>(object id)
@@ -67,7 +67,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, primary[0], EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectComponentInfoById<T>(object id)
@@ -79,7 +79,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, "id", EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectComponentInfoBycarStId<T>(object car_stid)
@@ -91,7 +91,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, "car_stid", EscapeSQL(car_stid)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectInfoByQuality<T>(object quality)
@@ -103,7 +103,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}' order by id asc", tableAttr.tableName, "quality", EscapeSQL(quality)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
     public static T GetObjectInfoByName<T>(object name)
     {
@@ -114,7 +114,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}' order by id asc", tableAttr.tableName, "name", EscapeSQL(name)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectInfoByFightPoint<T>(object fightpoint)
@@ -128,7 +128,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} <= '{2}' order by id asc", tableAttr.tableName, "fightpoint", EscapeSQL(fightpoint)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T GetObjectInfoByMileage<T>(object mileage)
@@ -140,7 +140,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} <= '{2}' order by id asc", tableAttr.tableName, "mileage", EscapeSQL(mileage)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T[] GetObjectsInfoByIdsOrder<T>()
@@ -153,7 +153,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where id <= 50 order by id asc", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
 
     public static T GetObjectInfoByState<T>(object state)
@@ -165,7 +165,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}' order by id asc", tableAttr.tableName, "state", EscapeSQL(state)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
 
     public static T[] GetObjectsInfoByIds<T>(string[] ids)
@@ -180,7 +180,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where {1} in ({2})", tableAttr.tableName, primary[0], ArrayToString(ids, true, ",")), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
 
     public static E[] GetObjectIds<T, E>()
@@ -198,7 +198,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, "id", EscapeSQL(id)), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectAllComponentInfos<T>(object type)
     {
@@ -206,7 +206,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0}", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectComponentInfosByType<T>(object type)
     {
@@ -215,7 +215,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where {1} = '{2}' and car_stid = '0'", tableAttr.tableName, "type", EscapeSQL(type)), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectAllComInfosByType<T>(object type)
     {
@@ -223,7 +223,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where {1} = '{2}' and name = '魂'", tableAttr.tableName, "type", EscapeSQL(type)), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectComponentPAllInfos<T>()
     {
@@ -233,7 +233,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where num != '0' and car_stid = '0'", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectDyPropAllInfos<T>()
     {
@@ -241,7 +241,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0}", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetObjectConversationsByMapId<T>(object mapId, object state)
     {
@@ -249,7 +249,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where map_id = '{1}' and state = '{2}'", tableAttr.tableName, EscapeSQL(mapId), EscapeSQL(state)), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T GetObjectConversationById<T>(object id)
     {
@@ -260,7 +260,7 @@ public static class LocalDataDAO
         Dictionary<string, object> dic = GetDBData(string.Format("select * from {0} where {1} = '{2}'", tableAttr.tableName, primary[0], EscapeSQL(id)), tableAttr.database).FirstOrDefault();
         if (dic == null)
             return default(T);
-        return ValueTool.PraseLocalToClass<T>(dic);
+        return ValueTool.ParseLocalToClass<T>(dic);
     }
     public static T[] GetObjectSoulAllInfos<T>()
     {
@@ -268,7 +268,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0} where num != '0' and car_stid != '0'", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     public static T[] GetAllObjects<T>()
     {
@@ -276,7 +276,7 @@ public static class LocalDataDAO
         Dictionary<string, object>[] dics = GetDBData(string.Format("select * from {0}", tableAttr.tableName), tableAttr.database);
         if (dics == null)
             return null;
-        return ValueTool.PraseLocalToClass<T[]>(dics);
+        return ValueTool.ParseLocalToClass<T[]>(dics);
     }
     #region 批量增，删除，修改
 

@@ -12,7 +12,7 @@ public static class ValueTool
     /// <summary>
     /// 从本地数据库
     /// </summary>
-    public static T PraseLocalToClass<T>(object baseValue)
+    public static T ParseLocalToClass<T>(object baseValue)
     {
 		// A null record gives default(T): null for classes and zero for value types. The web
 		// variant has no such guard.
@@ -21,7 +21,7 @@ public static class ValueTool
         return (T)ParseJsonToClass<ColumnAttribute>(typeof(T), baseValue);
     }
 
-    public static T PraseWebToClass<T>(object baseValue)
+    public static T ParseWebToClass<T>(object baseValue)
     {
         return (T)ParseJsonToClass<WebValueAttribute>(typeof(T), baseValue);
     }
