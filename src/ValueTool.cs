@@ -162,9 +162,9 @@ public static class ValueTool
         else if (bValueType.Namespace == null || bValueType.Namespace.StartsWith("DataValue"))
         {
             IDictionary dictionary = new Hashtable();
-            PropertyInfo[] propertys = bValueType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
+            PropertyInfo[] properties = bValueType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
             ColumnAttribute attr = null;
-            foreach (PropertyInfo pi in propertys)
+            foreach (PropertyInfo pi in properties)
             {
                 attr = (ColumnAttribute)Attribute.GetCustomAttribute(pi, typeof(ColumnAttribute), false);
                 if (attr != null)
