@@ -352,7 +352,7 @@ public static class LocalDataDAO
         }
         // Drops the trailing comma left by the last row group, so all rows go out as one multi-row
         // insert statement ending in a semicolon.
-        return sqlBuilder.ToString().Substring(0, sqlBuilder.Length - 1) + ";"; ;
+        return sqlBuilder.ToString().Substring(0, sqlBuilder.Length - 1) + ";";
     }
 	
     /// <summary>
@@ -425,9 +425,9 @@ public static class LocalDataDAO
         return (from row in dt.Rows.Cast<DataRow>() select (E)row.FirstOrDefault().Value).ToArray();
     }
 
-    public static E[] GetDBOneColumnValues<T, E>(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
+    public static E[] GetDBOneColumnValues<T, E>(string sql, DataBaseName dbName, DataBaseName attachDb, string DbNickName)
     {
-        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb), DbNickName);
+        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attachDb), DbNickName);
         return (from row in dt.Rows.Cast<DataRow>() select (E)row.FirstOrDefault().Value).ToArray();
     }
 
@@ -437,9 +437,9 @@ public static class LocalDataDAO
         return (from row in dt.Rows.Cast<DataRow>() select row).ToArray();
     }
 
-    public static Dictionary<string, object>[] GetDBData(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
+    public static Dictionary<string, object>[] GetDBData(string sql, DataBaseName dbName, DataBaseName attachDb, string DbNickName)
     {
-        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attchDb).ToString(), DbNickName);
+        DataTable dt = LocalDataBase.GetDatabase(dbName).ExecuteQuery(sql, LocalDataBase.GetDatabaseName(attachDb), DbNickName);
         return (from row in dt.Rows.Cast<DataRow>() select row).ToArray();
     }
 
@@ -450,9 +450,9 @@ public static class LocalDataDAO
         return result.Length > 0 ? result[0] : null;
     }
 
-    public static Dictionary<string, object> GetDBOneData(string sql, DataBaseName dbName, DataBaseName attchDb, string DbNickName)
+    public static Dictionary<string, object> GetDBOneData(string sql, DataBaseName dbName, DataBaseName attachDb, string DbNickName)
     {
-        Dictionary<string, object>[] result = GetDBData(sql, dbName, attchDb, DbNickName);
+        Dictionary<string, object>[] result = GetDBData(sql, dbName, attachDb, DbNickName);
         return result.Length > 0 ? result[0] : null;
     }
 
@@ -530,7 +530,7 @@ public static class LocalDataDAO
         return string.Format("{0}", ArrayToString(array.ToArray(), false, ","));
     }
 
-    private static string ArrayToString(Array arrs, bool needMark = false, string splite = ",")
+    private static string ArrayToString(Array arrs, bool needMark = false, string separator = ",")
     {
         // An empty or null array gives an empty string, which leaves "in ()" in any query built
         // from it.
@@ -545,7 +545,7 @@ public static class LocalDataDAO
             // With needMark each item is escaped and wrapped in single quotes, for example
             // {"3","o'k"} becomes 'item' lists like '3','o''k'; without it the items are joined as
             // given.
-            sqlBuilder.Append(string.Format("{0}{1}{0}{2}", needMark ? "'" : string.Empty, needMark ? EscapeSQL(arr) : arr, splite));
+            sqlBuilder.Append(string.Format("{0}{1}{0}{2}", needMark ? "'" : string.Empty, needMark ? EscapeSQL(arr) : arr, separator));
         }
         // Removes the last separator; this assumes the separator is one character long, since
         // Substring cuts exactly one.
