@@ -200,9 +200,9 @@ public static class Tools
     /// </summary>
     public static int ParseStringToTime(string time)  
     {
-        int m = int.Parse(time.Substring(0, 2));
-        int n = int.Parse(time.Substring(3, 2));
-        int mil = m * 60 * 1000 + n * 1000;
+        int minutes = int.Parse(time.Substring(0, 2));
+        int seconds = int.Parse(time.Substring(3, 2));
+        int mil = minutes * 60 * 1000 + seconds * 1000;
         return mil;
     }
     /// <summary>
@@ -214,8 +214,8 @@ public static class Tools
         string minute = time / 60000 >= 10 ? (time / 60000 ).ToString() : string.Format("0{0}", (time / 60000).ToString());
         string second = time % 60000 / 1000 >= 10 ? (time % 60000 / 1000).ToString() : string.Format("0{0}", (time % 60000 / 1000).ToString());
         // Milliseconds are padded to three digits. For example, 83045 gives "01:23.045".
-        string mileSecond = time % 60000 % 1000 >= 100 ? (time % 60000 % 1000).ToString() : (time % 60000 % 1000 >= 10 ? string.Format("0{0}", (time % 60000 % 1000).ToString()) : string.Format("00{0}", (time % 60000 % 1000).ToString()));
-        return string.Format("{0}:{1}.{2}", minute, second, mileSecond);
+        string millisecond = time % 60000 % 1000 >= 100 ? (time % 60000 % 1000).ToString() : (time % 60000 % 1000 >= 10 ? string.Format("0{0}", (time % 60000 % 1000).ToString()) : string.Format("00{0}", (time % 60000 % 1000).ToString()));
+        return string.Format("{0}:{1}.{2}", minute, second, millisecond);
     }
     /// <summary>
     /// 字符串转化为Vector3
