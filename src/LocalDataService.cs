@@ -234,7 +234,7 @@ public class LocalDataService : MonoBehaviour
     }
 
     //by 玩具id动态属性表
-    public static DyProp GetDyProById(int id)
+    public static DyProp GetDyPropById(int id)
     {
         return LocalDataDAO.GetObjectInfoById<DyProp>(id);
     }
