@@ -490,29 +490,29 @@ public class CarBase : GameCtrlBase
   {
     this.engineForceValues = new float[this.numberOfGears];
     this.gearSpeeds = new float[this.numberOfGears];
-    float num1 = this.topSpeed;
+    float speedLeft = this.topSpeed;
     for (int index = 0; index < this.numberOfGears; ++index)
     {
       if (index > 0)
-        this.gearSpeeds[index] = num1 / 4f + this.gearSpeeds[index - 1];
+        this.gearSpeeds[index] = speedLeft / 4f + this.gearSpeeds[index - 1];
       else
-        this.gearSpeeds[index] = num1 / 4f;
-      num1 -= num1 / 4f;
+        this.gearSpeeds[index] = speedLeft / 4f;
+      speedLeft -= speedLeft / 4f;
     }
     this.gearSpeeds[0] = this.gearSpeeds[1] - 2f;
     // Scale factor is topSpeed over the last gear speed, about 1.31 for five gears, so each force
     // is that gear's speed squared times 1.31. Gear 1 in the example gets 15.75² × 1.31 ≈ 325.
-    float num2 = this.topSpeed / this.gearSpeeds[this.gearSpeeds.Length - 1];
+    float ratio = this.topSpeed / this.gearSpeeds[this.gearSpeeds.Length - 1];
     for (int index = 0; index < this.numberOfGears; ++index)
     {
-      float num3 = this.gearSpeeds[index] * this.gearSpeeds[index];
+      float force = this.gearSpeeds[index] * this.gearSpeeds[index];
       // Only gear 0 gets the launch factor. For the player it is (0.75 + acceleration) × 1.25, and
       // for enemies it is 1 + acceleration.
       if (index == 0 && !this.isEnemy)
-        num3 *= (0.75f + this.acceleration) * 1.25f;
+        force *= (0.75f + this.acceleration) * 1.25f;
       else if (index == 0 && this.isEnemy)
-        num3 *= 1f + this.acceleration;
-      this.engineForceValues[index] = num3 * num2;
+        force *= 1f + this.acceleration;
+      this.engineForceValues[index] = force * ratio;
     }
   }
 
