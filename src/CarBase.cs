@@ -393,19 +393,19 @@ public class CarBase : GameCtrlBase
 
   public void ConfigureWheelColliders()
   {
-    int index1 = 0;
+    int wheelIndex = 0;
     // WheelFrictionCurve is a struct that is copied into each collider, so it must be set before
     // any wheel is built.
     this.ConfigureWheelFrictionCurve();
-    for (int index2 = 0; index2 < this.frontWheels.Length; ++index2)
+    for (int index = 0; index < this.frontWheels.Length; ++index)
     {
-      this.wheels[index1] = this.ConfigureWheel(this.frontWheels[index2], true);
-      ++index1;
+      this.wheels[wheelIndex] = this.ConfigureWheel(this.frontWheels[index], true);
+      ++wheelIndex;
     }
-    for (int index2 = 0; index2 < this.rearWheels.Length; ++index2)
+    for (int index = 0; index < this.rearWheels.Length; ++index)
     {
-      this.wheels[index1] = this.ConfigureWheel(this.rearWheels[index2], false);
-      ++index1;
+      this.wheels[wheelIndex] = this.ConfigureWheel(this.rearWheels[index], false);
+      ++wheelIndex;
     }
   }
 
@@ -421,11 +421,11 @@ public class CarBase : GameCtrlBase
 
   public CarBase.Wheel ConfigureWheel(Transform wheelTransform, bool isFrontWheel)
   {
-    GameObject gameObject1 = new GameObject(wheelTransform.name + " Collider");
-    gameObject1.transform.position = wheelTransform.position;
-    gameObject1.transform.parent = this.transform;
-    gameObject1.transform.rotation = wheelTransform.rotation;
-    WheelCollider wheelCollider = gameObject1.AddComponent<WheelCollider>();
+    GameObject wheelObject = new GameObject(wheelTransform.name + " Collider");
+    wheelObject.transform.position = wheelTransform.position;
+    wheelObject.transform.parent = this.transform;
+    wheelObject.transform.rotation = wheelTransform.rotation;
+    WheelCollider wheelCollider = wheelObject.AddComponent<WheelCollider>();
     wheelCollider.suspensionDistance = this.suspensionRange;
     JointSpring suspensionSpring = wheelCollider.suspensionSpring;
     suspensionSpring.spring = !isFrontWheel ? this.suspensionSpringRear : this.suspensionSpringFront;
@@ -447,14 +447,11 @@ public class CarBase : GameCtrlBase
       wheel.steerWheel = true;
       // Front wheels get an extra parent under root, so steering can yaw that parent while the
       // tire spins on its own.
-      gameObject1 = new GameObject(wheelTransform.name + " Steer");
-      gameObject1.transform.position = wheelTransform.position;
-      gameObject1.transform.rotation = wheelTransform.rotation;
-      GameObject gameObject2 = gameObject1;
-      GameObject gameObject3 = this["root"].target.gameObject;
-      Transform transform = gameObject3.transform;
-      gameObject2.transform.parent = transform;
-      wheelTransform.parent = gameObject1.transform;
+      wheelObject = new GameObject(wheelTransform.name + " Steer");
+      wheelObject.transform.position = wheelTransform.position;
+      wheelObject.transform.rotation = wheelTransform.rotation;
+      wheelObject.transform.parent = this["root"].target.gameObject.transform;
+      wheelTransform.parent = wheelObject.transform;
     }
     else
       wheel.driveWheel = true;
@@ -534,39 +531,38 @@ public class CarBase : GameCtrlBase
 
   public void UpdateWheelGraphics(Vector3 relativeVelocity)
   {
-    for (int index2 = 0; index2 < this.wheels.Length; ++index2)
+    for (int index = 0; index < this.wheels.Length; ++index)
     {
-      WheelCollider wheelCollider = this.wheels[index2].collider;
+      WheelCollider wheelCollider = this.wheels[index].collider;
       WheelHit hit;
-      hit = new WheelHit();
       if (wheelCollider.GetGroundHit(out hit))
       {
         // Grounded wheels sit at the contact point plus the radius along the collider's up axis.
-        this.wheels[index2].wheelGraphic.localPosition = wheelCollider.transform.up * (this.wheelRadius + wheelCollider.transform.InverseTransformPoint(hit.point).y);
-        this.wheels[index2].wheelVelo = this.rigidbody.GetPointVelocity(hit.point);
-        this.wheels[index2].groundSpeed = this.wheels[index2].wheelGraphic.InverseTransformDirection(this.wheels[index2].wheelVelo);
+        this.wheels[index].wheelGraphic.localPosition = wheelCollider.transform.up * (this.wheelRadius + wheelCollider.transform.InverseTransformPoint(hit.point).y);
+        this.wheels[index].wheelVelo = this.rigidbody.GetPointVelocity(hit.point);
+        this.wheels[index].groundSpeed = this.wheels[index].wheelGraphic.InverseTransformDirection(this.wheels[index].wheelVelo);
       }
       else
       {
         // Airborne wheels hang at full suspension range. Velocity fades by 0.9 per frame, and rear
         // wheels reach 0 at full throttle. groundSpeed is not updated here, so the tire keeps its
         // last spin.
-        this.wheels[index2].wheelGraphic.position = wheelCollider.transform.position + -wheelCollider.transform.up * this.suspensionRange;
-        if (this.wheels[index2].steerWheel)
-          this.wheels[index2].wheelVelo *= 0.9f;
+        this.wheels[index].wheelGraphic.position = wheelCollider.transform.position + -wheelCollider.transform.up * this.suspensionRange;
+        if (this.wheels[index].steerWheel)
+          this.wheels[index].wheelVelo *= 0.9f;
         else
-          this.wheels[index2].wheelVelo *= 0.9f * (1f - this.throttle);
+          this.wheels[index].wheelVelo *= 0.9f * (1f - this.throttle);
       }
-      if (this.wheels[index2].steerWheel)
+      if (this.wheels[index].steerWheel)
       {
-        Vector3 localEulerAngles = this.wheels[index2].wheelGraphic.parent.localEulerAngles;
+        Vector3 localEulerAngles = this.wheels[index].wheelGraphic.parent.localEulerAngles;
         localEulerAngles.y = this.steer * (float) this.maximumTurn;
-        this.wheels[index2].wheelGraphic.parent.localEulerAngles = localEulerAngles;
+        this.wheels[index].wheelGraphic.parent.localEulerAngles = localEulerAngles;
         // groundSpeed.z / radius gives rad/s, and 57.29578 turns it into degrees.
-        this.wheels[index2].tireGraphic.Rotate(Vector3.right * (this.wheels[index2].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
+        this.wheels[index].tireGraphic.Rotate(Vector3.right * (this.wheels[index].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
       }
-      else if (this.wheels[index2].driveWheel)
-        this.wheels[index2].tireGraphic.Rotate(Vector3.right * (this.wheels[index2].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
+      else if (this.wheels[index].driveWheel)
+        this.wheels[index].tireGraphic.Rotate(Vector3.right * (this.wheels[index].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
     }
   }
 
@@ -575,13 +571,13 @@ public class CarBase : GameCtrlBase
     // Drag is quadratic per axis and opposes motion, weighted by dragMultiplier (2, 5, 1 by
     // default). It is multiplied by mass below, so it acts as an acceleration whatever the mass
     // is.
-    Vector3 vector3 = new Vector3(-relativeVelocity.x * Mathf.Abs(relativeVelocity.x), -relativeVelocity.y * Mathf.Abs(relativeVelocity.y), -relativeVelocity.z * Mathf.Abs(relativeVelocity.z));
-    Vector3 direction = Vector3.Scale(this.dragMultiplier, vector3);
-    direction.x *= this.topSpeed / relativeVelocity.magnitude;
+    Vector3 velocitySquared = new Vector3(-relativeVelocity.x * Mathf.Abs(relativeVelocity.x), -relativeVelocity.y * Mathf.Abs(relativeVelocity.y), -relativeVelocity.z * Mathf.Abs(relativeVelocity.z));
+    Vector3 drag = Vector3.Scale(this.dragMultiplier, velocitySquared);
+    drag.x *= this.topSpeed / relativeVelocity.magnitude;
     // Below 5 units/s of sideways speed, lateral drag becomes linear in that speed.
     if ((double) Mathf.Abs(relativeVelocity.x) < 5.0)
-      direction.x = -relativeVelocity.x * this.dragMultiplier.x;
-    this.rigidbody.AddForce(this.transform.TransformDirection(direction) * this.rigidbody.mass * Time.deltaTime);
+      drag.x = -relativeVelocity.x * this.dragMultiplier.x;
+    this.rigidbody.AddForce(this.transform.TransformDirection(drag) * this.rigidbody.mass * Time.deltaTime);
   }
 
   public void UpdateFriction(Vector3 relativeVelocity)
@@ -589,9 +585,9 @@ public class CarBase : GameCtrlBase
     // Grip falls with the square of sideways speed. At vx = 10, extremum is 700 and asymptote is
     // 50. Asymptote reaches 0 at |vx| ≈ 14.1 and extremum at ≈ 28.3. The same curve is used for
     // forward friction too.
-    float num = relativeVelocity.x * relativeVelocity.x;
-    this.wfc.extremumValue = Mathf.Clamp(800f - num, 0.0f, 800f);
-    this.wfc.asymptoteValue = Mathf.Clamp(100f - num / 2f, 0.0f, 100f);
+    float sidewaysSquared = relativeVelocity.x * relativeVelocity.x;
+    this.wfc.extremumValue = Mathf.Clamp(800f - sidewaysSquared, 0.0f, 800f);
+    this.wfc.asymptoteValue = Mathf.Clamp(100f - sidewaysSquared / 2f, 0.0f, 100f);
     for (int index = 0; index < this.wheels.Length; ++index)
     {
       this.wheels[index].collider.sidewaysFriction = this.wfc;
@@ -658,11 +654,11 @@ public class CarBase : GameCtrlBase
 
   public float GetGearState()
   {
-    Vector3 vector3 = this.transform.InverseTransformDirection(this.rigidbody.velocity);
-    float num = this.currentGear != 0 ? this.gearSpeeds[this.currentGear - 1] : 0.0f;
+    Vector3 localVelocity = this.transform.InverseTransformDirection(this.rigidbody.velocity);
+    float gearStart = this.currentGear != 0 ? this.gearSpeeds[this.currentGear - 1] : 0.0f;
     // Gear g maps to g × 0.1 plus the fraction through that gear times (1 - g × 0.1). Halfway
     // through gear 2 gives 0.2 + 0.5 × 0.8 = 0.6.
-    return (vector3.z - num) / (this.gearSpeeds[this.currentGear] - num) * (1f - (float) this.currentGear * 0.1f) + (float) this.currentGear * 0.1f;
+    return (localVelocity.z - gearStart) / (this.gearSpeeds[this.currentGear] - gearStart) * (1f - (float) this.currentGear * 0.1f) + (float) this.currentGear * 0.1f;
   }
 
   public void RecoverCar()
@@ -886,12 +882,7 @@ public class CarBase : GameCtrlBase
 
   public void Frict(Vector3 point)
   {
-    GameObject gameObject = this["body"].target.gameObject;
-    Vector3 size = this.GetComponent<BoxCollider>().size;
-    Vector3 center = this.GetComponent<BoxCollider>().bounds.center;
-    Vector3 point1 = point;
-    CarBase carBase = this;
-    EffectManager.ShowFrictionEffect(gameObject, size, center, point1, carBase);
+    EffectManager.ShowFrictionEffect(this["body"].target.gameObject, this.GetComponent<BoxCollider>().size, this.GetComponent<BoxCollider>().bounds.center, point, this);
   }
 
   public void Drift()
