@@ -223,7 +223,7 @@ public class CarBase : GameCtrlBase
     // Bound first, in this order: EffectManager reads the body at onSceneItems[0] and the car
     // cameras read the view point at onSceneItems[1].
     if (this["body"].target == null || this["cameraviewpoint"].target == null)
-      Debug.LogError((object) (this.name + " has no body or cameraviewpoint"));
+      Debug.LogError(this.name + " has no body or cameraviewpoint");
   }
 
   public void SetUpCar(bool _isEnemy=false, bool _isBoss=false, bool _isSpEnemy=false, bool _isNPC=false, StCarInfo stCarInfo=null, CarBase.AIType type=CarBase.AIType.Null)
@@ -237,10 +237,10 @@ public class CarBase : GameCtrlBase
     this.wheels = new CarBase.Wheel[this.frontWheels.Length + this.rearWheels.Length];
     if (!this.isNPC)
     {
-      this["shadow"].Set((object) !this.isEnemy);
-      this["tailtrigger"].Set((object) false);
+      this["shadow"].Set(!this.isEnemy);
+      this["tailtrigger"].Set(false);
       if (this.isEnemy)
-        this["light"].Set((object) false);
+        this["light"].Set(false);
     }
     // Wheels and body are set up before stats load. Gears come last because they depend on
     // topSpeed and acceleration.
@@ -283,31 +283,31 @@ public class CarBase : GameCtrlBase
       this.maxTurnSpeed = 0.01f * GameManager.dyCarInfo.smart;
       this.startTurnSpeed = 0.008f * GameManager.dyCarInfo.smart;
       this.stability = 0.6f * GameManager.dyCarInfo.smart + 0.4f * GameManager.dyRoleInfo.ash;
-      if ((double) this.stability >= 0.0 && (double) this.stability <= 66.0)
+      if (this.stability >= 0f && this.stability <= 66f)
       {
         this.lean = 20f;
         this.minLean = -5f;
         this.maxLean = 5f;
       }
-      else if ((double) this.stability > 66.0 && (double) this.stability <= 70.0)
+      else if (this.stability > 66f && this.stability <= 70f)
       {
         this.lean = 15f;
         this.minLean = -4f;
         this.maxLean = 4f;
       }
-      else if ((double) this.stability > 70.0 && (double) this.stability <= 95.0)
+      else if (this.stability > 70f && this.stability <= 95f)
       {
         this.lean = 10f;
         this.minLean = -3f;
         this.maxLean = 3f;
       }
-      else if ((double) this.stability > 95.0 && (double) this.stability <= 160.0)
+      else if (this.stability > 95f && this.stability <= 160f)
       {
         this.lean = 10f;
         this.minLean = -2f;
         this.maxLean = 2f;
       }
-      else if ((double) this.stability > 160.0)
+      else if (this.stability > 160f)
       {
         this.lean = 5f;
         this.minLean = -1f;
@@ -440,7 +440,7 @@ public class CarBase : GameCtrlBase
     wheel.tireGraphic = wheelTransform.GetComponentsInChildren<Transform>()[1];
     // This is overwritten by each wheel, so the last wheel built sets the radius used for all
     // graphics and drag later.
-    this.wheelRadius = (float) wheel.tireGraphic.renderer.bounds.size.y / 2f;
+    this.wheelRadius = wheel.tireGraphic.renderer.bounds.size.y / 2f;
     wheel.collider.radius = this.wheelRadius;
     if (isFrontWheel)
     {
@@ -575,7 +575,7 @@ public class CarBase : GameCtrlBase
     Vector3 drag = Vector3.Scale(this.dragMultiplier, velocitySquared);
     drag.x *= this.topSpeed / relativeVelocity.magnitude;
     // Below 5 units/s of sideways speed, lateral drag becomes linear in that speed.
-    if ((double) Mathf.Abs(relativeVelocity.x) < 5.0)
+    if (Mathf.Abs(relativeVelocity.x) < 5f)
       drag.x = -relativeVelocity.x * this.dragMultiplier.x;
     this.rigidbody.AddForce(this.transform.TransformDirection(drag) * this.rigidbody.mass * Time.deltaTime);
   }
@@ -597,7 +597,7 @@ public class CarBase : GameCtrlBase
 
   public void CalculateEnginePower(Vector3 relativeVelocity)
   {
-    if ((double) this.throttle == 0.0)
+    if (this.throttle == 0f)
       this.currentEnginePower -= Time.deltaTime * 200f;
     else
     {
@@ -614,7 +614,7 @@ public class CarBase : GameCtrlBase
 
   public void ApplyThrottle(bool canDrive, Vector3 relativeVelocity)
   {
-    if (!canDrive || (double) this.throttle <= 0.0)
+    if (!canDrive || this.throttle <= 0f)
       return;
     // This scales the stored engine power down on every driven call, on top of the change made in
     // CalculateEnginePower.
@@ -647,7 +647,7 @@ public class CarBase : GameCtrlBase
     // gearSpeeds and engineForceValues validly.
     for (int index = 0; index < this.numberOfGears - 1; ++index)
     {
-      if ((double) relativeVelocity.z > (double) this.gearSpeeds[index])
+      if (relativeVelocity.z > this.gearSpeeds[index])
         this.currentGear = index + 1;
     }
   }
@@ -708,7 +708,7 @@ public class CarBase : GameCtrlBase
     {
       // Object.Destroy runs at the end of the frame, so these children still exist until then.
       if (componentsInChildren[index].name.Contains("Broken") || componentsInChildren[index].name.Contains("Boom"))
-        UnityEngine.Object.Destroy((UnityEngine.Object) componentsInChildren[index].gameObject);
+        UnityEngine.Object.Destroy(componentsInChildren[index].gameObject);
     }
   }
 
@@ -736,7 +736,7 @@ public class CarBase : GameCtrlBase
         if (source[index].name.Contains("boli"))
         {
           source[index].SetColor("_Color", this.carColors[index]);
-          source[index].mainTexture = (Texture) null;
+          source[index].mainTexture = null;
           source[index].shader = shader;
           continue;
         }
@@ -753,8 +753,8 @@ public class CarBase : GameCtrlBase
   public IEnumerator CarBlink()
   {
     float time = Time.time;
-    this["trigger"].Set((object) false);
-    this["collider"].Set((object) false);
+    this["trigger"].Set(false);
+    this["collider"].Set(false);
     while (true)
     {
       // Each pass takes about 0.2 s and the check runs after it, so the car usually blinks twice
@@ -766,8 +766,8 @@ public class CarBase : GameCtrlBase
       if (Time.time - time > 0.3f)
         break;
     }
-    this["trigger"].Set((object) true);
-    this["collider"].Set((object) true);
+    this["trigger"].Set(true);
+    this["collider"].Set(true);
   }
 
   public IEnumerator CarLock()
@@ -796,13 +796,13 @@ public class CarBase : GameCtrlBase
     if (!this.CheckCarOnGround())
     {
       // A start time of 0 means no airborne timer is running.
-      if ((double) this.onAirStartTime == 0.0)
+      if (this.onAirStartTime == 0f)
         this.onAirStartTime = Time.time;
       this.onAirRecoverTime = Time.time - this.onAirStartTime;
       this.isOnAir = true;
       // After 3 s in the air, the car is put back on the track unless it is frozen. The timers
       // reset either way.
-      if ((double) this.onAirRecoverTime < 3.0)
+      if (this.onAirRecoverTime < 3f)
         return;
       if (!this.isFreeze)
         this.RecoverCar();
