@@ -214,10 +214,6 @@ public class CarBase : GameCtrlBase
   public int lap;
   private Transform tempWayPoint;
 
-  public CarBase()
-  {
-  }
-
   private void Awake()
   {
     // Bound first, in this order: EffectManager reads the body at onSceneItems[0] and the car
@@ -247,7 +243,7 @@ public class CarBase : GameCtrlBase
     this.ConfigureWheelColliders();
     this.ConfigureRigidBody();
     this.InitCarDataFromDataBase(this.isEnemy, this.isBoss, this.isSpEnemy, this.isNPC, stCarInfo);
-    this.ConverCarData();
+    this.ConvertCarData();
     this.ConfigureGears();
   }
 
@@ -323,7 +319,7 @@ public class CarBase : GameCtrlBase
     this.turnCorrectedTurnSpeed = !isEnemy ? GameManager.stCarInfo.turnspeed : stCarInfo.turnspeed;
   }
 
-  private void ConverCarData()
+  private void ConvertCarData()
   {
     this.maxHp = this.hp;
     this.curHp = this.maxHp;
@@ -703,48 +699,48 @@ public class CarBase : GameCtrlBase
   {
     EffectManager.DestroyBoomEffect();
     EffectManager.DestroyBrokenEffect();
-    Transform[] componentsInChildren = this["body"].target.GetComponentsInChildren<Transform>();
-    for (int index = 0; index < componentsInChildren.Length; ++index)
+    Transform[] children = this["body"].target.GetComponentsInChildren<Transform>();
+    for (int index = 0; index < children.Length; ++index)
     {
       // Object.Destroy runs at the end of the frame, so these children still exist until then.
-      if (componentsInChildren[index].name.Contains("Broken") || componentsInChildren[index].name.Contains("Boom"))
-        UnityEngine.Object.Destroy(componentsInChildren[index].gameObject);
+      if (children[index].name.Contains("Broken") || children[index].name.Contains("Boom"))
+        UnityEngine.Object.Destroy(children[index].gameObject);
     }
   }
 
   public void RestoreCar()
   {
     Material[] materials = this["body"].target.GetComponentInChildren<MeshRenderer>().materials;
-    List<Material> source = new List<Material>();
+    List<Material> carMaterials = new List<Material>();
     Shader shader = Shader.Find("Reflective/Diffuse");
     for (int index = 0; index < materials.Length; ++index)
     {
       if (materials[index].name.Contains("cheshen") || materials[index].name.Contains("boli") || materials[index].name.Contains("chedeng"))
-        source.Add(materials[index]);
+        carMaterials.Add(materials[index]);
     }
     // Colors are indexed by position in the filtered list, not in the material array, so carColors
     // needs at least as many entries as there are matching materials.
-    for (int index = 0; index < source.Count; ++index)
+    for (int index = 0; index < carMaterials.Count; ++index)
     {
-      if (source[index].name.Contains("cheshen"))
+      if (carMaterials[index].name.Contains("cheshen"))
       {
-        source[index].SetColor("_Color", this.carColors[index]);
+        carMaterials[index].SetColor("_Color", this.carColors[index]);
       }
       else
       {
         // Names containing "cheshen" never reach these checks.
-        if (source[index].name.Contains("boli"))
+        if (carMaterials[index].name.Contains("boli"))
         {
-          source[index].SetColor("_Color", this.carColors[index]);
-          source[index].mainTexture = null;
-          source[index].shader = shader;
+          carMaterials[index].SetColor("_Color", this.carColors[index]);
+          carMaterials[index].mainTexture = null;
+          carMaterials[index].shader = shader;
           continue;
         }
-        if (source[index].name.Contains("chedeng"))
+        if (carMaterials[index].name.Contains("chedeng"))
         {
-          source[index].SetColor("_Color", this.carColors[index]);
-          source[index].mainTexture = this.carLight;
-          source[index].shader = shader;
+          carMaterials[index].SetColor("_Color", this.carColors[index]);
+          carMaterials[index].mainTexture = this.carLight;
+          carMaterials[index].shader = shader;
         }
       }
     }
