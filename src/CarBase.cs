@@ -114,7 +114,7 @@ public class CarBase : GameCtrlBase
   [NonSerialized]
   public bool isDead;
   [NonSerialized]
-  public bool isKonckOut;
+  public bool isKnockOut;
   [NonSerialized]
   public bool terminalStart;
   [NonSerialized]

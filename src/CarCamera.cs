@@ -34,7 +34,7 @@ public class CarCamera : MonoBehaviour{
 	/// <summary>
 	/// 初始化实时赛车相机跟随目标
 	/// </summary>
-	public void InitGameCarema(){
+	public void InitGameCamera(){
 		target = GameManager.currentCar.onSceneItems[1].Value.target.transform;
 		distance = GameManager.stCarInfo.cameradistance;
 		height = GameManager.stCarInfo.cameraheight;
@@ -76,8 +76,8 @@ public class CarCamera : MonoBehaviour{
 			// each frame.
 			transform.position = new Vector3(transform.position.x, wantedHeight, transform.position.z);
 
-			UpdateCemeraRotationZ();
-			DynamicCemeraRotationDamping();
+			UpdateCameraRotationZ();
+			DynamicCameraRotationDamping();
 			UpdateCameraHeight();
 
 			// LookAt runs after the roll has been set on Camera.main. This only stays separate if
@@ -108,7 +108,7 @@ public class CarCamera : MonoBehaviour{
 	/// <summary>
 	/// 随着速度变化改变相机高度(已弃用)
 	/// </summary>
-	private void DynamicCemeraHeight(){
+	private void DynamicCameraHeight(){
 		if (GameManager.currentCar.isUpSlope && MainGameUICtrl.speed >= 300){
 			temp = 500 - MainGameUICtrl.speed;
 			maxHeight = 0.3f + ((4 - (temp % 50)) * 0.18f);
@@ -126,7 +126,7 @@ public class CarCamera : MonoBehaviour{
 	/// <summary>
 	/// 根据漂移状态设置相机反应阻尼
 	/// </summary>
-	private void DynamicCemeraRotationDamping(){
+	private void DynamicCameraRotationDamping(){
 		// While drifting, rotation damping falls toward 2 at 2 per second, so the camera swings
 		// round more slowly. Otherwise it climbs back toward 6.
 		if (GameManager.currentCar.isDrift && rotationDamping > 2.0f){
@@ -140,7 +140,7 @@ public class CarCamera : MonoBehaviour{
 	/// <summary>
 	/// 左右摇摆相机Z轴角度
 	/// </summary>
-	private void UpdateCemeraRotationZ(){
+	private void UpdateCameraRotationZ(){
 		if (!GameManager.isGaming) return;
 		// The roll grows at 2.5 degrees per second while turning and is capped at about
 		// ±rotationZDamping.

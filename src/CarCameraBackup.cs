@@ -17,7 +17,7 @@ public class CarCameraBackup : MonoBehaviour
     /// <summary>
     /// 初始化实时赛车相机跟随目标
     /// </summary>
-    public void InitGameCarema() {
+    public void InitGameCamera() {
         // A value of 0 or less leaves the frame rate as it is.
         if (LockFPSTo > 0) {
             Application.targetFrameRate = LockFPSTo;

@@ -262,7 +262,7 @@ public class GameManager : GameCtrlBase
     /// </summary>
     void InitCamera()
     {
-        CarCamera.instance.InitGameCarema();
+        CarCamera.instance.InitGameCamera();
     }
 
     /// <summary>

@@ -1063,7 +1063,7 @@ public class MainGameUICtrl : GameCtrlBase
     #endregion
 
     #region 游戏结算
-    public IEnumerator GameBGMVolumnCtrl()
+    public IEnumerator GameBGMVolumeCtrl()
 	{
 		if (GameManager.gamebgm != null) {
 			GameManager.gamebgm.GetComponent<AudioSource>().volume = 0.2f;

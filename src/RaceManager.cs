@@ -101,7 +101,7 @@ public class RaceManager : MonoBehaviour
             if (GameManager.currentCar.rank == GameManager.cars.Count)
             {
                 // 玩家失败
-                GameManager.currentCar.isKonckOut = true;
+                GameManager.currentCar.isKnockOut = true;
                 failedType = RaceManager.FailedType.KnockOut;
                 RaceFailed();
             }
@@ -244,7 +244,7 @@ public class RaceManager : MonoBehaviour
                 target = (GameManager.playerCrashItemNum >= 30 && totalTime <= GameManager.timeLimit) ? true : false;
                 break;
             case GameManager.GameType.KnockOut:
-                target = (!GameManager.currentCar.isKonckOut) ? true : false;
+                target = (!GameManager.currentCar.isKnockOut) ? true : false;
                 break;
             case GameManager.GameType.TimeLimit:
                 target = (totalTime <= GameManager.timeLimit) ? true : false;
@@ -338,7 +338,7 @@ public class RaceManager : MonoBehaviour
         GameManager.isGaming = false;
         GameManager.currentCar.isDead = true;
         StartCoroutine(GameManager.currentCar.CarStopping());
-        StartCoroutine(MainGameUICtrl.instance.GameBGMVolumnCtrl());
+        StartCoroutine(MainGameUICtrl.instance.GameBGMVolumeCtrl());
         GameManager.instance.DestroyAllCars();
         sd = MainGameUICtrl.SetUpResultData();
         GameManager.SetData(sd);

@@ -49,7 +49,7 @@ public class SceneItemCtrl : MonoBehaviour {
 		}
 		
 		if (isAdsorbing) {
-		    CoinDisapear ();
+		    CoinDisappear ();
 		}
 	}
 	
@@ -177,7 +177,7 @@ public class SceneItemCtrl : MonoBehaviour {
 	/// Moves 20·deltaTime of the remaining gap each frame. At 60 fps that is about a third of the
 	/// gap.
 	/// </summary>
-	private void CoinDisapear(){
+	private void CoinDisappear(){
 		transform.position = Vector3.Lerp(transform.position,GameManager.currentCar.transform.position,Time.deltaTime * 20);
 	}
 	
