@@ -466,8 +466,8 @@ public class CarAICtrl : CarBase
     /// <returns></returns>
     private int[] CalcDamage(CarBase car1, CarBase car2)
     {
-        float temp1 = 0;
-        float temp2 = 0;
+        float aiDamageFactor = 0;
+        float playerDamageFactor = 0;
         int[] damage = new int[2];
 
         // The speed bands set both factors. With player speed 100, player power 100 and AI power
@@ -475,27 +475,27 @@ public class CarAICtrl : CarBase
         // 0.3*100*0.5 = 135.
         if(GameManager.currentCar.tempSpeed <= 50)
         {
-            temp1 = 0.1f;
-            temp2 = 0.07f;
+            aiDamageFactor = 0.1f;
+            playerDamageFactor = 0.07f;
         }
         else if (GameManager.currentCar.tempSpeed > 50 && GameManager.currentCar.tempSpeed <= 150)
         {
-            temp1 = 0.5f;
-            temp2 = 0.08f;
+            aiDamageFactor = 0.5f;
+            playerDamageFactor = 0.08f;
         }
         else if (GameManager.currentCar.tempSpeed > 150 && GameManager.currentCar.tempSpeed <= 200)
         {
-            temp1 = 1f;
-            temp2 = 0.09f;
+            aiDamageFactor = 1f;
+            playerDamageFactor = 0.09f;
         }
         else if (GameManager.currentCar.tempSpeed > 200)
         {
-            temp1 = 1.2f;
-            temp2 = 0.1f;
+            aiDamageFactor = 1.2f;
+            playerDamageFactor = 0.1f;
         }
 
-        damage[0] = (int)(car2.power * temp2);
-        damage[1] = (int)(1.5f * car1.power - 0.3f * (car2.power - car1.power) * (temp1));
+        damage[0] = (int)(car2.power * playerDamageFactor);
+        damage[1] = (int)(1.5f * car1.power - 0.3f * (car2.power - car1.power) * (aiDamageFactor));
 
         return damage;
     }
@@ -540,7 +540,7 @@ public class CarAICtrl : CarBase
         {
             return;
         }
-        int temp = 0;
+        int leadThreshold = 0;
         if (lap == GameManager.currentCar.lap)
         {
             switch (aiType)
@@ -568,8 +568,8 @@ public class CarAICtrl : CarBase
                 case AIType.Racing:
                     // The integer Random.Range gives a lead threshold of 1 or 2 here, and 2 to 5
                     // for Chase. A lead adds drag, and falling behind raises nos.
-                    temp = Random.Range(1, 3);
-                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + temp)
+                    leadThreshold = Random.Range(1, 3);
+                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + leadThreshold)
                     {
                         addDrag = 1f;
                         rigidbody.drag = curDrag + tempDrag;
@@ -589,8 +589,8 @@ public class CarAICtrl : CarBase
                     }
                     break;
                 case AIType.Chase:
-                    temp = Random.Range(2, 6);
-                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + temp)
+                    leadThreshold = Random.Range(2, 6);
+                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + leadThreshold)
                     {
                         addDrag = 0.5f;
                         rigidbody.drag = curDrag + tempDrag;

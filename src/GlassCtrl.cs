@@ -23,9 +23,9 @@ public class GlassCtrl : GameCtrlBase
     /// </summary>
     protected override void Init()
     {
-        // Range with int bounds excludes the upper bound, so ii is 0 or 1.
-        int ii = UnityEngine.Random.Range(0, 2);
-        if (ii == 0)
+        // Range with int bounds excludes the upper bound, so side is 0 or 1.
+        int side = UnityEngine.Random.Range(0, 2);
+        if (side == 0)
         {
             transform.localPosition = new Vector3(UnityEngine.Random.Range(-640f, -450f), UnityEngine.Random.Range(-320f, 320f), 0);
         }

@@ -639,17 +639,17 @@ public class MainGameUICtrl : GameCtrlBase
 	/// </summary>
 	public IEnumerator GlassThread()
 	{
-		int temp = 0;
-		int tempCount = 0;
+		int lastCount = 0;
+		int quietPolls = 0;
 		while (true) {
-			temp = MainGameUICtrl.glasses.Count;
+			lastCount = MainGameUICtrl.glasses.Count;
 			yield return new WaitForSeconds (0.25f);
-			tempCount ++;
-			if (temp != MainGameUICtrl.glasses.Count && temp < 3) {
-				tempCount = 0;
+			quietPolls ++;
+			if (lastCount != MainGameUICtrl.glasses.Count && lastCount < 3) {
+				quietPolls = 0;
 			}
-			if (tempCount == 8) {
-				if ((temp == MainGameUICtrl.glasses.Count) || temp == 3) {
+			if (quietPolls == 8) {
+				if ((lastCount == MainGameUICtrl.glasses.Count) || lastCount == 3) {
 					for(int i=0; i<MainGameUICtrl.glasses.Count; i++)
 					{
 						MainGameUICtrl.glasses[i].OnClose();
