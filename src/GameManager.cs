@@ -51,7 +51,6 @@ public class GameManager : GameCtrlBase
 
     public static List<string[]> enemyInfos = new List<string[]>();
     public static List<GameObject> aiInfos = new List<GameObject>();
-    private static Dictionary<string, int> fh = null;
 
     public enum GameType { Racing, Chase, KnockOut, Crash, TimeLimit }
 

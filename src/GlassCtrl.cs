@@ -3,8 +3,6 @@ using System;
 
 public class GlassCtrl : GameCtrlBase
 {
-    public GlassCtrl() { }
-
     public static GameObject OpenGlassCtrl(GameObject _parent)
     {
         GameObject ui = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainGameUI/Glass"));

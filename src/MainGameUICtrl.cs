@@ -82,7 +82,7 @@ public class MainGameUICtrl : GameCtrlBase
 	/// </summary>
 	public static GameObject OpenMainGameUICtrl(GameObject _parent)
 	{
-		GameObject mainui = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainGameUI/MainGameUIPanel")) as GameObject;
+		GameObject mainui = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainGameUI/MainGameUIPanel"));
 		mainui.name = "MainGameUIPanel";
 		var c = mainui.GetComponent<MainGameUICtrl>();
 		c.parent = _parent;

@@ -5,8 +5,6 @@ public class NPCSpawnManager : GameCtrlBase
 {
     public static NPCSpawnManager instance;
 
-    public NPCSpawnManager() { }
-
     void Awake()
     {
         instance = this;

@@ -343,7 +343,7 @@ public class RaceManager : MonoBehaviour
         sd = MainGameUICtrl.SetUpResultData();
         GameManager.SetData(sd);
         GameManager.currentCar.rigidbody.constraints = RigidbodyConstraints.FreezePosition;
-        switch ((state))
+        switch (state)
         {
             case 0:
                 GameAudioManager.PlayBGM("game_victory");

@@ -9,7 +9,6 @@ public class SceneItemManager : GameCtrlBase {
 	public static SceneItemManager instance;
 	public static int id;
 	public static int coinNum;
-	private static Dictionary<string,int> fi;
 	public static float adsorbDistance = 2f;
 	
 	// Use this for initialization
