@@ -748,7 +748,7 @@ public class CarBase : GameCtrlBase
 
   public IEnumerator CarBlink()
   {
-    float time = Time.time;
+    float startTime = Time.time;
     this["trigger"].Set(false);
     this["collider"].Set(false);
     while (true)
@@ -759,7 +759,7 @@ public class CarBase : GameCtrlBase
       yield return new WaitForSeconds(0.1f);
       NGUITools.SetActive(this["root"].target.gameObject, true);
       yield return new WaitForSeconds(0.1f);
-      if (Time.time - time > 0.3f)
+      if (Time.time - startTime > 0.3f)
         break;
     }
     this["trigger"].Set(true);
