@@ -114,7 +114,7 @@ public class CarBase : GameCtrlBase
   [NonSerialized]
   public bool isDead;
   [NonSerialized]
-  public bool isKonckOut;
+  public bool isKnockOut;
   [NonSerialized]
   public bool terminalStart;
   [NonSerialized]
@@ -214,16 +214,12 @@ public class CarBase : GameCtrlBase
   public int lap;
   private Transform tempWayPoint;
 
-  public CarBase()
-  {
-  }
-
   private void Awake()
   {
     // Bound first, in this order: EffectManager reads the body at onSceneItems[0] and the car
     // cameras read the view point at onSceneItems[1].
     if (this["body"].target == null || this["cameraviewpoint"].target == null)
-      Debug.LogError((object) (this.name + " has no body or cameraviewpoint"));
+      Debug.LogError(this.name + " has no body or cameraviewpoint");
   }
 
   public void SetUpCar(bool _isEnemy=false, bool _isBoss=false, bool _isSpEnemy=false, bool _isNPC=false, StCarInfo stCarInfo=null, CarBase.AIType type=CarBase.AIType.Null)
@@ -237,17 +233,17 @@ public class CarBase : GameCtrlBase
     this.wheels = new CarBase.Wheel[this.frontWheels.Length + this.rearWheels.Length];
     if (!this.isNPC)
     {
-      this["shadow"].Set((object) !this.isEnemy);
-      this["tailtrigger"].Set((object) false);
+      this["shadow"].Set(!this.isEnemy);
+      this["tailtrigger"].Set(false);
       if (this.isEnemy)
-        this["light"].Set((object) false);
+        this["light"].Set(false);
     }
     // Wheels and body are set up before stats load. Gears come last because they depend on
     // topSpeed and acceleration.
     this.ConfigureWheelColliders();
     this.ConfigureRigidBody();
     this.InitCarDataFromDataBase(this.isEnemy, this.isBoss, this.isSpEnemy, this.isNPC, stCarInfo);
-    this.ConverCarData();
+    this.ConvertCarData();
     this.ConfigureGears();
   }
 
@@ -283,31 +279,31 @@ public class CarBase : GameCtrlBase
       this.maxTurnSpeed = 0.01f * GameManager.dyCarInfo.smart;
       this.startTurnSpeed = 0.008f * GameManager.dyCarInfo.smart;
       this.stability = 0.6f * GameManager.dyCarInfo.smart + 0.4f * GameManager.dyRoleInfo.ash;
-      if ((double) this.stability >= 0.0 && (double) this.stability <= 66.0)
+      if (this.stability >= 0f && this.stability <= 66f)
       {
         this.lean = 20f;
         this.minLean = -5f;
         this.maxLean = 5f;
       }
-      else if ((double) this.stability > 66.0 && (double) this.stability <= 70.0)
+      else if (this.stability > 66f && this.stability <= 70f)
       {
         this.lean = 15f;
         this.minLean = -4f;
         this.maxLean = 4f;
       }
-      else if ((double) this.stability > 70.0 && (double) this.stability <= 95.0)
+      else if (this.stability > 70f && this.stability <= 95f)
       {
         this.lean = 10f;
         this.minLean = -3f;
         this.maxLean = 3f;
       }
-      else if ((double) this.stability > 95.0 && (double) this.stability <= 160.0)
+      else if (this.stability > 95f && this.stability <= 160f)
       {
         this.lean = 10f;
         this.minLean = -2f;
         this.maxLean = 2f;
       }
-      else if ((double) this.stability > 160.0)
+      else if (this.stability > 160f)
       {
         this.lean = 5f;
         this.minLean = -1f;
@@ -323,7 +319,7 @@ public class CarBase : GameCtrlBase
     this.turnCorrectedTurnSpeed = !isEnemy ? GameManager.stCarInfo.turnspeed : stCarInfo.turnspeed;
   }
 
-  private void ConverCarData()
+  private void ConvertCarData()
   {
     this.maxHp = this.hp;
     this.curHp = this.maxHp;
@@ -393,19 +389,19 @@ public class CarBase : GameCtrlBase
 
   public void ConfigureWheelColliders()
   {
-    int index1 = 0;
+    int wheelIndex = 0;
     // WheelFrictionCurve is a struct that is copied into each collider, so it must be set before
     // any wheel is built.
     this.ConfigureWheelFrictionCurve();
-    for (int index2 = 0; index2 < this.frontWheels.Length; ++index2)
+    for (int index = 0; index < this.frontWheels.Length; ++index)
     {
-      this.wheels[index1] = this.ConfigureWheel(this.frontWheels[index2], true);
-      ++index1;
+      this.wheels[wheelIndex] = this.ConfigureWheel(this.frontWheels[index], true);
+      ++wheelIndex;
     }
-    for (int index2 = 0; index2 < this.rearWheels.Length; ++index2)
+    for (int index = 0; index < this.rearWheels.Length; ++index)
     {
-      this.wheels[index1] = this.ConfigureWheel(this.rearWheels[index2], false);
-      ++index1;
+      this.wheels[wheelIndex] = this.ConfigureWheel(this.rearWheels[index], false);
+      ++wheelIndex;
     }
   }
 
@@ -421,11 +417,11 @@ public class CarBase : GameCtrlBase
 
   public CarBase.Wheel ConfigureWheel(Transform wheelTransform, bool isFrontWheel)
   {
-    GameObject gameObject1 = new GameObject(wheelTransform.name + " Collider");
-    gameObject1.transform.position = wheelTransform.position;
-    gameObject1.transform.parent = this.transform;
-    gameObject1.transform.rotation = wheelTransform.rotation;
-    WheelCollider wheelCollider = gameObject1.AddComponent<WheelCollider>();
+    GameObject wheelObject = new GameObject(wheelTransform.name + " Collider");
+    wheelObject.transform.position = wheelTransform.position;
+    wheelObject.transform.parent = this.transform;
+    wheelObject.transform.rotation = wheelTransform.rotation;
+    WheelCollider wheelCollider = wheelObject.AddComponent<WheelCollider>();
     wheelCollider.suspensionDistance = this.suspensionRange;
     JointSpring suspensionSpring = wheelCollider.suspensionSpring;
     suspensionSpring.spring = !isFrontWheel ? this.suspensionSpringRear : this.suspensionSpringFront;
@@ -440,21 +436,18 @@ public class CarBase : GameCtrlBase
     wheel.tireGraphic = wheelTransform.GetComponentsInChildren<Transform>()[1];
     // This is overwritten by each wheel, so the last wheel built sets the radius used for all
     // graphics and drag later.
-    this.wheelRadius = (float) wheel.tireGraphic.renderer.bounds.size.y / 2f;
+    this.wheelRadius = wheel.tireGraphic.renderer.bounds.size.y / 2f;
     wheel.collider.radius = this.wheelRadius;
     if (isFrontWheel)
     {
       wheel.steerWheel = true;
       // Front wheels get an extra parent under root, so steering can yaw that parent while the
       // tire spins on its own.
-      gameObject1 = new GameObject(wheelTransform.name + " Steer");
-      gameObject1.transform.position = wheelTransform.position;
-      gameObject1.transform.rotation = wheelTransform.rotation;
-      GameObject gameObject2 = gameObject1;
-      GameObject gameObject3 = this["root"].target.gameObject;
-      Transform transform = gameObject3.transform;
-      gameObject2.transform.parent = transform;
-      wheelTransform.parent = gameObject1.transform;
+      wheelObject = new GameObject(wheelTransform.name + " Steer");
+      wheelObject.transform.position = wheelTransform.position;
+      wheelObject.transform.rotation = wheelTransform.rotation;
+      wheelObject.transform.parent = this["root"].target.gameObject.transform;
+      wheelTransform.parent = wheelObject.transform;
     }
     else
       wheel.driveWheel = true;
@@ -490,29 +483,29 @@ public class CarBase : GameCtrlBase
   {
     this.engineForceValues = new float[this.numberOfGears];
     this.gearSpeeds = new float[this.numberOfGears];
-    float num1 = this.topSpeed;
+    float speedLeft = this.topSpeed;
     for (int index = 0; index < this.numberOfGears; ++index)
     {
       if (index > 0)
-        this.gearSpeeds[index] = num1 / 4f + this.gearSpeeds[index - 1];
+        this.gearSpeeds[index] = speedLeft / 4f + this.gearSpeeds[index - 1];
       else
-        this.gearSpeeds[index] = num1 / 4f;
-      num1 -= num1 / 4f;
+        this.gearSpeeds[index] = speedLeft / 4f;
+      speedLeft -= speedLeft / 4f;
     }
     this.gearSpeeds[0] = this.gearSpeeds[1] - 2f;
     // Scale factor is topSpeed over the last gear speed, about 1.31 for five gears, so each force
     // is that gear's speed squared times 1.31. Gear 1 in the example gets 15.75² × 1.31 ≈ 325.
-    float num2 = this.topSpeed / this.gearSpeeds[this.gearSpeeds.Length - 1];
+    float ratio = this.topSpeed / this.gearSpeeds[this.gearSpeeds.Length - 1];
     for (int index = 0; index < this.numberOfGears; ++index)
     {
-      float num3 = this.gearSpeeds[index] * this.gearSpeeds[index];
+      float force = this.gearSpeeds[index] * this.gearSpeeds[index];
       // Only gear 0 gets the launch factor. For the player it is (0.75 + acceleration) × 1.25, and
       // for enemies it is 1 + acceleration.
       if (index == 0 && !this.isEnemy)
-        num3 *= (0.75f + this.acceleration) * 1.25f;
+        force *= (0.75f + this.acceleration) * 1.25f;
       else if (index == 0 && this.isEnemy)
-        num3 *= 1f + this.acceleration;
-      this.engineForceValues[index] = num3 * num2;
+        force *= 1f + this.acceleration;
+      this.engineForceValues[index] = force * ratio;
     }
   }
 
@@ -534,39 +527,38 @@ public class CarBase : GameCtrlBase
 
   public void UpdateWheelGraphics(Vector3 relativeVelocity)
   {
-    for (int index2 = 0; index2 < this.wheels.Length; ++index2)
+    for (int index = 0; index < this.wheels.Length; ++index)
     {
-      WheelCollider wheelCollider = this.wheels[index2].collider;
+      WheelCollider wheelCollider = this.wheels[index].collider;
       WheelHit hit;
-      hit = new WheelHit();
       if (wheelCollider.GetGroundHit(out hit))
       {
         // Grounded wheels sit at the contact point plus the radius along the collider's up axis.
-        this.wheels[index2].wheelGraphic.localPosition = wheelCollider.transform.up * (this.wheelRadius + wheelCollider.transform.InverseTransformPoint(hit.point).y);
-        this.wheels[index2].wheelVelo = this.rigidbody.GetPointVelocity(hit.point);
-        this.wheels[index2].groundSpeed = this.wheels[index2].wheelGraphic.InverseTransformDirection(this.wheels[index2].wheelVelo);
+        this.wheels[index].wheelGraphic.localPosition = wheelCollider.transform.up * (this.wheelRadius + wheelCollider.transform.InverseTransformPoint(hit.point).y);
+        this.wheels[index].wheelVelo = this.rigidbody.GetPointVelocity(hit.point);
+        this.wheels[index].groundSpeed = this.wheels[index].wheelGraphic.InverseTransformDirection(this.wheels[index].wheelVelo);
       }
       else
       {
         // Airborne wheels hang at full suspension range. Velocity fades by 0.9 per frame, and rear
         // wheels reach 0 at full throttle. groundSpeed is not updated here, so the tire keeps its
         // last spin.
-        this.wheels[index2].wheelGraphic.position = wheelCollider.transform.position + -wheelCollider.transform.up * this.suspensionRange;
-        if (this.wheels[index2].steerWheel)
-          this.wheels[index2].wheelVelo *= 0.9f;
+        this.wheels[index].wheelGraphic.position = wheelCollider.transform.position + -wheelCollider.transform.up * this.suspensionRange;
+        if (this.wheels[index].steerWheel)
+          this.wheels[index].wheelVelo *= 0.9f;
         else
-          this.wheels[index2].wheelVelo *= 0.9f * (1f - this.throttle);
+          this.wheels[index].wheelVelo *= 0.9f * (1f - this.throttle);
       }
-      if (this.wheels[index2].steerWheel)
+      if (this.wheels[index].steerWheel)
       {
-        Vector3 localEulerAngles = this.wheels[index2].wheelGraphic.parent.localEulerAngles;
+        Vector3 localEulerAngles = this.wheels[index].wheelGraphic.parent.localEulerAngles;
         localEulerAngles.y = this.steer * (float) this.maximumTurn;
-        this.wheels[index2].wheelGraphic.parent.localEulerAngles = localEulerAngles;
+        this.wheels[index].wheelGraphic.parent.localEulerAngles = localEulerAngles;
         // groundSpeed.z / radius gives rad/s, and 57.29578 turns it into degrees.
-        this.wheels[index2].tireGraphic.Rotate(Vector3.right * (this.wheels[index2].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
+        this.wheels[index].tireGraphic.Rotate(Vector3.right * (this.wheels[index].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
       }
-      else if (this.wheels[index2].driveWheel)
-        this.wheels[index2].tireGraphic.Rotate(Vector3.right * (this.wheels[index2].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
+      else if (this.wheels[index].driveWheel)
+        this.wheels[index].tireGraphic.Rotate(Vector3.right * (this.wheels[index].groundSpeed.z / this.wheelRadius) * Time.deltaTime * 57.29578f);
     }
   }
 
@@ -575,13 +567,13 @@ public class CarBase : GameCtrlBase
     // Drag is quadratic per axis and opposes motion, weighted by dragMultiplier (2, 5, 1 by
     // default). It is multiplied by mass below, so it acts as an acceleration whatever the mass
     // is.
-    Vector3 vector3 = new Vector3(-relativeVelocity.x * Mathf.Abs(relativeVelocity.x), -relativeVelocity.y * Mathf.Abs(relativeVelocity.y), -relativeVelocity.z * Mathf.Abs(relativeVelocity.z));
-    Vector3 direction = Vector3.Scale(this.dragMultiplier, vector3);
-    direction.x *= this.topSpeed / relativeVelocity.magnitude;
+    Vector3 velocitySquared = new Vector3(-relativeVelocity.x * Mathf.Abs(relativeVelocity.x), -relativeVelocity.y * Mathf.Abs(relativeVelocity.y), -relativeVelocity.z * Mathf.Abs(relativeVelocity.z));
+    Vector3 drag = Vector3.Scale(this.dragMultiplier, velocitySquared);
+    drag.x *= this.topSpeed / relativeVelocity.magnitude;
     // Below 5 units/s of sideways speed, lateral drag becomes linear in that speed.
-    if ((double) Mathf.Abs(relativeVelocity.x) < 5.0)
-      direction.x = -relativeVelocity.x * this.dragMultiplier.x;
-    this.rigidbody.AddForce(this.transform.TransformDirection(direction) * this.rigidbody.mass * Time.deltaTime);
+    if (Mathf.Abs(relativeVelocity.x) < 5f)
+      drag.x = -relativeVelocity.x * this.dragMultiplier.x;
+    this.rigidbody.AddForce(this.transform.TransformDirection(drag) * this.rigidbody.mass * Time.deltaTime);
   }
 
   public void UpdateFriction(Vector3 relativeVelocity)
@@ -589,9 +581,9 @@ public class CarBase : GameCtrlBase
     // Grip falls with the square of sideways speed. At vx = 10, extremum is 700 and asymptote is
     // 50. Asymptote reaches 0 at |vx| ≈ 14.1 and extremum at ≈ 28.3. The same curve is used for
     // forward friction too.
-    float num = relativeVelocity.x * relativeVelocity.x;
-    this.wfc.extremumValue = Mathf.Clamp(800f - num, 0.0f, 800f);
-    this.wfc.asymptoteValue = Mathf.Clamp(100f - num / 2f, 0.0f, 100f);
+    float sidewaysSquared = relativeVelocity.x * relativeVelocity.x;
+    this.wfc.extremumValue = Mathf.Clamp(800f - sidewaysSquared, 0.0f, 800f);
+    this.wfc.asymptoteValue = Mathf.Clamp(100f - sidewaysSquared / 2f, 0.0f, 100f);
     for (int index = 0; index < this.wheels.Length; ++index)
     {
       this.wheels[index].collider.sidewaysFriction = this.wfc;
@@ -601,7 +593,7 @@ public class CarBase : GameCtrlBase
 
   public void CalculateEnginePower(Vector3 relativeVelocity)
   {
-    if ((double) this.throttle == 0.0)
+    if (this.throttle == 0f)
       this.currentEnginePower -= Time.deltaTime * 200f;
     else
     {
@@ -618,7 +610,7 @@ public class CarBase : GameCtrlBase
 
   public void ApplyThrottle(bool canDrive, Vector3 relativeVelocity)
   {
-    if (!canDrive || (double) this.throttle <= 0.0)
+    if (!canDrive || this.throttle <= 0f)
       return;
     // This scales the stored engine power down on every driven call, on top of the change made in
     // CalculateEnginePower.
@@ -651,18 +643,18 @@ public class CarBase : GameCtrlBase
     // gearSpeeds and engineForceValues validly.
     for (int index = 0; index < this.numberOfGears - 1; ++index)
     {
-      if ((double) relativeVelocity.z > (double) this.gearSpeeds[index])
+      if (relativeVelocity.z > this.gearSpeeds[index])
         this.currentGear = index + 1;
     }
   }
 
   public float GetGearState()
   {
-    Vector3 vector3 = this.transform.InverseTransformDirection(this.rigidbody.velocity);
-    float num = this.currentGear != 0 ? this.gearSpeeds[this.currentGear - 1] : 0.0f;
+    Vector3 localVelocity = this.transform.InverseTransformDirection(this.rigidbody.velocity);
+    float gearStart = this.currentGear != 0 ? this.gearSpeeds[this.currentGear - 1] : 0.0f;
     // Gear g maps to g × 0.1 plus the fraction through that gear times (1 - g × 0.1). Halfway
     // through gear 2 gives 0.2 + 0.5 × 0.8 = 0.6.
-    return (vector3.z - num) / (this.gearSpeeds[this.currentGear] - num) * (1f - (float) this.currentGear * 0.1f) + (float) this.currentGear * 0.1f;
+    return (localVelocity.z - gearStart) / (this.gearSpeeds[this.currentGear] - gearStart) * (1f - (float) this.currentGear * 0.1f) + (float) this.currentGear * 0.1f;
   }
 
   public void RecoverCar()
@@ -707,48 +699,48 @@ public class CarBase : GameCtrlBase
   {
     EffectManager.DestroyBoomEffect();
     EffectManager.DestroyBrokenEffect();
-    Transform[] componentsInChildren = this["body"].target.GetComponentsInChildren<Transform>();
-    for (int index = 0; index < componentsInChildren.Length; ++index)
+    Transform[] children = this["body"].target.GetComponentsInChildren<Transform>();
+    for (int index = 0; index < children.Length; ++index)
     {
       // Object.Destroy runs at the end of the frame, so these children still exist until then.
-      if (componentsInChildren[index].name.Contains("Broken") || componentsInChildren[index].name.Contains("Boom"))
-        UnityEngine.Object.Destroy((UnityEngine.Object) componentsInChildren[index].gameObject);
+      if (children[index].name.Contains("Broken") || children[index].name.Contains("Boom"))
+        UnityEngine.Object.Destroy(children[index].gameObject);
     }
   }
 
   public void RestoreCar()
   {
     Material[] materials = this["body"].target.GetComponentInChildren<MeshRenderer>().materials;
-    List<Material> source = new List<Material>();
+    List<Material> carMaterials = new List<Material>();
     Shader shader = Shader.Find("Reflective/Diffuse");
     for (int index = 0; index < materials.Length; ++index)
     {
       if (materials[index].name.Contains("cheshen") || materials[index].name.Contains("boli") || materials[index].name.Contains("chedeng"))
-        source.Add(materials[index]);
+        carMaterials.Add(materials[index]);
     }
     // Colors are indexed by position in the filtered list, not in the material array, so carColors
     // needs at least as many entries as there are matching materials.
-    for (int index = 0; index < source.Count; ++index)
+    for (int index = 0; index < carMaterials.Count; ++index)
     {
-      if (source[index].name.Contains("cheshen"))
+      if (carMaterials[index].name.Contains("cheshen"))
       {
-        source[index].SetColor("_Color", this.carColors[index]);
+        carMaterials[index].SetColor("_Color", this.carColors[index]);
       }
       else
       {
         // Names containing "cheshen" never reach these checks.
-        if (source[index].name.Contains("boli"))
+        if (carMaterials[index].name.Contains("boli"))
         {
-          source[index].SetColor("_Color", this.carColors[index]);
-          source[index].mainTexture = (Texture) null;
-          source[index].shader = shader;
+          carMaterials[index].SetColor("_Color", this.carColors[index]);
+          carMaterials[index].mainTexture = null;
+          carMaterials[index].shader = shader;
           continue;
         }
-        if (source[index].name.Contains("chedeng"))
+        if (carMaterials[index].name.Contains("chedeng"))
         {
-          source[index].SetColor("_Color", this.carColors[index]);
-          source[index].mainTexture = this.carLight;
-          source[index].shader = shader;
+          carMaterials[index].SetColor("_Color", this.carColors[index]);
+          carMaterials[index].mainTexture = this.carLight;
+          carMaterials[index].shader = shader;
         }
       }
     }
@@ -756,9 +748,9 @@ public class CarBase : GameCtrlBase
 
   public IEnumerator CarBlink()
   {
-    float time = Time.time;
-    this["trigger"].Set((object) false);
-    this["collider"].Set((object) false);
+    float startTime = Time.time;
+    this["trigger"].Set(false);
+    this["collider"].Set(false);
     while (true)
     {
       // Each pass takes about 0.2 s and the check runs after it, so the car usually blinks twice
@@ -767,11 +759,11 @@ public class CarBase : GameCtrlBase
       yield return new WaitForSeconds(0.1f);
       NGUITools.SetActive(this["root"].target.gameObject, true);
       yield return new WaitForSeconds(0.1f);
-      if (Time.time - time > 0.3f)
+      if (Time.time - startTime > 0.3f)
         break;
     }
-    this["trigger"].Set((object) true);
-    this["collider"].Set((object) true);
+    this["trigger"].Set(true);
+    this["collider"].Set(true);
   }
 
   public IEnumerator CarLock()
@@ -800,13 +792,13 @@ public class CarBase : GameCtrlBase
     if (!this.CheckCarOnGround())
     {
       // A start time of 0 means no airborne timer is running.
-      if ((double) this.onAirStartTime == 0.0)
+      if (this.onAirStartTime == 0f)
         this.onAirStartTime = Time.time;
       this.onAirRecoverTime = Time.time - this.onAirStartTime;
       this.isOnAir = true;
       // After 3 s in the air, the car is put back on the track unless it is frozen. The timers
       // reset either way.
-      if ((double) this.onAirRecoverTime < 3.0)
+      if (this.onAirRecoverTime < 3f)
         return;
       if (!this.isFreeze)
         this.RecoverCar();
@@ -886,12 +878,7 @@ public class CarBase : GameCtrlBase
 
   public void Frict(Vector3 point)
   {
-    GameObject gameObject = this["body"].target.gameObject;
-    Vector3 size = this.GetComponent<BoxCollider>().size;
-    Vector3 center = this.GetComponent<BoxCollider>().bounds.center;
-    Vector3 point1 = point;
-    CarBase carBase = this;
-    EffectManager.ShowFrictionEffect(gameObject, size, center, point1, carBase);
+    EffectManager.ShowFrictionEffect(this["body"].target.gameObject, this.GetComponent<BoxCollider>().size, this.GetComponent<BoxCollider>().bounds.center, point, this);
   }
 
   public void Drift()
