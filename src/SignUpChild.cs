@@ -10,12 +10,12 @@ public class SignUpChild : GameCtrlBase
 	/// </summary>
 	public static GameObject OpenSignUpChild(GameObject _parent, Gift _gift)
 	{
-		GameObject gameObject = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/SignUpChild"));
-		gameObject.name = "SignUpChild";
-		SignUpChild component = gameObject.GetComponent<SignUpChild>();
-		component.gift = _gift;
-		component.Init();
-		return gameObject;
+		GameObject obj = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/SignUpChild"));
+		obj.name = "SignUpChild";
+		SignUpChild ctrl = obj.GetComponent<SignUpChild>();
+		ctrl.gift = _gift;
+		ctrl.Init();
+		return obj;
 	}
 
 	protected override void Init()
@@ -26,48 +26,48 @@ public class SignUpChild : GameCtrlBase
 
 	private void InitUI()
 	{
-		this["day"].Set((object)string.Format("第{0}天", gift.id));
+		this["day"].Set(string.Format("第{0}天", gift.id));
 		// "0" marks an empty field. A car wins over gold, and diamonds are the fallback when both
 		// equipmentId and gold are "0".
 		if (!gift.equipmentId.Equals("0"))
 		{
-			this["icon"].Set((object)("car_soul" + gift.equipmentId));
-			this["name"].Set((object)LocalDataService.GetStCarInfoById(int.Parse(gift.equipmentId)).name);
+			this["icon"].Set("car_soul" + gift.equipmentId);
+			this["name"].Set(LocalDataService.GetStCarInfoById(int.Parse(gift.equipmentId)).name);
 		}
 		else if (!gift.gold.Equals("0"))
 		{
-			this["icon"].Set((object)"jinbi");
-			this["name"].Set((object)(gift.gold + "金币"));
+			this["icon"].Set("jinbi");
+			this["name"].Set(gift.gold + "金币");
 		}
 		else
 		{
-			this["icon"].Set((object)"zuanshi");
-			this["name"].Set((object)(gift.masonry + "钻石"));
+			this["icon"].Set("zuanshi");
+			this["name"].Set(gift.masonry + "钻石");
 		}
 		this["icon"].target.GetComponent<UISprite>().MakePixelPerfect();
 		// signUpDay[0] is compared with the day id and signUpDay[1] "1" means today is claimed. In
 		// that case every day's collider is disabled, and days up to the count show as claimed.
 		if (SignUpManager.signUpDay[1].Equals("1"))
 		{
-			this["confirmBg"].Set((object)((int.Parse(gift.id) <= int.Parse(SignUpManager.signUpDay[0])) ? new Color(0.11764706f, 0.70980394f, 1f) : new Color(0.5019608f, 0.5019608f, 0.5019608f)));
-			this["confirmTitle"].Set((object)((int.Parse(gift.id) <= int.Parse(SignUpManager.signUpDay[0])) ? "已领取" : "待领取"));
+			this["confirmBg"].Set((int.Parse(gift.id) <= int.Parse(SignUpManager.signUpDay[0])) ? new Color(0.11764706f, 0.70980394f, 1f) : new Color(0.5019608f, 0.5019608f, 0.5019608f));
+			this["confirmTitle"].Set((int.Parse(gift.id) <= int.Parse(SignUpManager.signUpDay[0])) ? "已领取" : "待领取");
 			this["confirmBg"].target.GetComponent<BoxCollider>().enabled = false;
 		}
 		else if (int.Parse(gift.id) == int.Parse(SignUpManager.signUpDay[0]) + 1)
 		{
-			this["confirmBg"].Set((object)new Color(1f, 0.87058824f, 0.14901961f));
-			this["confirmTitle"].Set((object)"领取");
+			this["confirmBg"].Set(new Color(1f, 0.87058824f, 0.14901961f));
+			this["confirmTitle"].Set("领取");
 		}
 		else if (int.Parse(gift.id) < int.Parse(SignUpManager.signUpDay[0]) + 1)
 		{
-			this["confirmBg"].Set((object)new Color(0.11764706f, 0.70980394f, 1f));
-			this["confirmTitle"].Set((object)"已领取");
+			this["confirmBg"].Set(new Color(0.11764706f, 0.70980394f, 1f));
+			this["confirmTitle"].Set("已领取");
 			this["confirmBg"].target.GetComponent<BoxCollider>().enabled = false;
 		}
 		else
 		{
-			this["confirmBg"].Set((object)new Color(0.5019608f, 0.5019608f, 0.5019608f));
-			this["confirmTitle"].Set((object)"待领取");
+			this["confirmBg"].Set(new Color(0.5019608f, 0.5019608f, 0.5019608f));
+			this["confirmTitle"].Set("待领取");
 			this["confirmBg"].target.GetComponent<BoxCollider>().enabled = false;
 		}
 	}
@@ -77,7 +77,7 @@ public class SignUpChild : GameCtrlBase
 	/// </summary>
 	public void GainReward()
 	{
-		StartCoroutine(WebService.GainSignUpReward((System.Action)OnGainReward));
+		StartCoroutine(WebService.GainSignUpReward(OnGainReward));
 	}
 
 	public void OnGainReward()
@@ -87,29 +87,29 @@ public class SignUpChild : GameCtrlBase
 			// A car that is already owned becomes 50 diamonds instead of a duplicate entry.
 			if (LocalDataService.GetDyCarInfoByStId(int.Parse(gift.equipmentId)) == null)
 			{
-				StCarInfo stCarInfoById = LocalDataService.GetStCarInfoById(int.Parse(gift.equipmentId));
+				StCarInfo stCarInfo = LocalDataService.GetStCarInfoById(int.Parse(gift.equipmentId));
 				// The new local car id is the current car count plus one. Its stats are copied
 				// from the static car entry.
 				DyCarInfo data = new DyCarInfo
 				{
 					id = LocalDataService.GetAllDyCarInfo().Length + 1,
-					st_id = stCarInfoById.id,
-					speed = stCarInfoById.speed,
-					turto = stCarInfoById.turto,
-					smart = stCarInfoById.smart,
-					power = stCarInfoById.power,
-					mana = stCarInfoById.mana,
-					hp = stCarInfoById.hp,
+					st_id = stCarInfo.id,
+					speed = stCarInfo.speed,
+					turto = stCarInfo.turto,
+					smart = stCarInfo.smart,
+					power = stCarInfo.power,
+					mana = stCarInfo.mana,
+					hp = stCarInfo.hp,
 					color = 0
 				};
 				LocalDataService.InsertDyCarInfo(data);
 				// The unlock animation plays only if the main menu is showing this very car.
-				if (MainMenuUICtrl.instance.carId == stCarInfoById.id)
+				if (MainMenuUICtrl.instance.carId == stCarInfo.id)
 				{
 					MainMenuUICtrl.instance.LockDisappearAnim();
 				}
 				MainMenuUICtrl.instance.UpdateCarInfo();
-				MessageBoxCtrl.ShowUp(string.Format("你获得了{0}！", stCarInfoById.name), null);
+				MessageBoxCtrl.ShowUp(string.Format("你获得了{0}！", stCarInfo.name), null);
 				AchievementManager.UpdateAchievementState(22, 1);
 				AchievementManager.UpdateAchievementState(23, 1);
 				if (!AchievementBox.isShow)
@@ -136,8 +136,8 @@ public class SignUpChild : GameCtrlBase
 			LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
 			MessageBoxCtrl.ShowUp(string.Format("你获得了{0}钻石！", gift.masonry), MainMenuUICtrl.instance.UpdateUIFortuneInfo);
 		}
-		this["confirmBg"].Set((object)new Color(0.11764706f, 0.70980394f, 1f));
-		this["confirmTitle"].Set((object)"已领取");
+		this["confirmBg"].Set(new Color(0.11764706f, 0.70980394f, 1f));
+		this["confirmTitle"].Set("已领取");
 		this["confirmBg"].target.GetComponent<BoxCollider>().enabled = false;
 		// Records today's claim in the shared state, so any InitUI that runs later treats today as
 		// done.

@@ -8,12 +8,12 @@ public class SignUpManager : GameCtrlBase
 
 	public static GameObject OpenSignUpPanel(GameObject _parent, SignUp _signUp)
 	{
-		GameObject gameObject = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/SignUpPanel"));
-		gameObject.name = "SignUpPanel";
-		SignUpManager component = gameObject.GetComponent<SignUpManager>();
-		component.signUp = _signUp;
-		component.Init();
-		return gameObject;
+		GameObject obj = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/SignUpPanel"));
+		obj.name = "SignUpPanel";
+		SignUpManager ctrl = obj.GetComponent<SignUpManager>();
+		ctrl.signUp = _signUp;
+		ctrl.Init();
+		return obj;
 	}
 
 	protected override void Init()
