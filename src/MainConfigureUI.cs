@@ -107,7 +107,7 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, UpdateUIFortuneInfo, null);
                 }
                 break;
             case "1":
@@ -120,7 +120,7 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, UpdateUIFortuneInfo, null);
                 }
                 break;
             case "2":
@@ -133,7 +133,7 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, UpdateUIFortuneInfo, null);
                 }
                 break;
             // Ids 3 to 5 cost 500 coins and set a flag that can be bought only once. A second
@@ -154,7 +154,7 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, UpdateUIFortuneInfo, null);
                 }
                 break;
             case "4":
@@ -173,7 +173,7 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, UpdateUIFortuneInfo, null);
                 }
                 break;
             case "5":
@@ -192,13 +192,13 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 else
                 {
-                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, new System.Action(this.UpdateUIFortuneInfo), null);
+                    PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, UpdateUIFortuneInfo, null);
                 }
                 break;
             case "6":
                 // Id 6 goes through the shop's paid confirmation. The buy sound plays here
                 // whatever the outcome of that confirmation.
-                ShopUI.instance.CostRMBConfirm(9, new System.Action(this.UpdateUIFortuneInfo));
+                ShopUI.instance.CostRMBConfirm(9, UpdateUIFortuneInfo);
                 GameAudioManager.PlayAudio("ui_buy");
                 break;
         }
@@ -214,7 +214,7 @@ public class MainConfigureUI : GameCtrlBase
     {
         if (UIManager.instance.playerInfo.sp != 999)
         {
-            PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 1, new System.Action(this.UpdateUIFortuneInfo), null);
+            PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 1, UpdateUIFortuneInfo, null);
         }
         else
         {
@@ -224,12 +224,12 @@ public class MainConfigureUI : GameCtrlBase
 
     public void OpenGift2Box()
     {
-        PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, new System.Action(this.UpdateUIFortuneInfo), null);
+        PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 2, UpdateUIFortuneInfo, null);
     }
 
     public void OpenGift3Box()
     {
-        PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, new System.Action(this.UpdateUIFortuneInfo), null);
+        PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 3, UpdateUIFortuneInfo, null);
     }
 
     public void StartGame()
@@ -273,7 +273,7 @@ public class MainConfigureUI : GameCtrlBase
             // message explains that buying stamina would not help in that case.
             if (UIManager.instance.playerInfo.sp != 999)
             {
-                PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 1, new System.Action(this.UpdateUIFortuneInfo), null);
+                PurchaseBoxCtrl.OpenPurchaseBoxCtrl(UIManager.instance.ui, 1, UpdateUIFortuneInfo, null);
             }
             else
             {
@@ -287,8 +287,8 @@ public class MainConfigureUI : GameCtrlBase
     {
         GameAudioManager.PlayAudio("ui_back");
         MainMapUICtrl.instance.ConfigureToMainMap();
-        UIManager.panels.Remove(this.gameObject);
-        UIManager.panels.Remove(this.gameObject);
+        UIManager.panels.Remove(gameObject);
+        UIManager.panels.Remove(gameObject);
         base.Close();
     }
 
@@ -298,13 +298,13 @@ public class MainConfigureUI : GameCtrlBase
         MainMapUICtrl.instance.ConfigureToMainMap();
         StartCoroutine(UIManager.instance.CutoverBg());
         // The panel slides 1500 units up, the reverse of the tween in OpenMainConfigureUI.
-        UIManager.PanelTweenPosition(this.gameObject, 0.1f, Vector3.zero, new Vector3(0, 1500, 0), null);
+        UIManager.PanelTweenPosition(gameObject, 0.1f, Vector3.zero, new Vector3(0, 1500, 0), null);
     }
 
     public void OpenMainConfigureUI()
     {
         UpdateUIFortuneInfo();
         StartCoroutine(UIManager.instance.CutoverBg());
-        UIManager.PanelTweenPosition(this.gameObject, 0.1f, new Vector3(0, 1500, 0), Vector3.zero, null);
+        UIManager.PanelTweenPosition(gameObject, 0.1f, new Vector3(0, 1500, 0), Vector3.zero, null);
     }
 }
