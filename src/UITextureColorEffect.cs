@@ -17,41 +17,41 @@ public class RectMaskEffectUpdateCircle : RectMaskEffectUpdate
 
 	public override void UpdateEffect(Mesh mesh)
 	{
-		float num = Time.time - startTime;
+		float elapsed = Time.time - startTime;
 		Vector3[] vertices = mesh.vertices;
-		// num2 is progress within the current segment and num3 the 1-based segment number. At 0.6
-		// s with 0.25 s segments, num3 is 3 and num2 is 0.4.
-		float num2 = num % timePerTriangle / timePerTriangle;
-		int num3 = (int)(num / timePerTriangle) + 1;
-		for (int i = 1; i <= num3; i++)
+		// progress is the fraction done of the current segment and segment its 1-based number. At
+		// 0.6 s with 0.25 s segments, segment is 3 and progress is 0.4.
+		float progress = elapsed % timePerTriangle / timePerTriangle;
+		int segment = (int)(elapsed / timePerTriangle) + 1;
+		for (int i = 1; i <= segment; i++)
 		{
-			// After totalTime, num3 exceeds 8, no case matches and the vertices are left
+			// After totalTime, segment exceeds 8, no case matches and the vertices are left
 			// unchanged.
-			switch (num3)
+			switch (segment)
 			{
 			case 1:
-				vertices[i].x = halfWidth * num2;
+				vertices[i].x = halfWidth * progress;
 				break;
 			case 2:
-				vertices[i].y = halfHeight - halfHeight * num2;
+				vertices[i].y = halfHeight - halfHeight * progress;
 				break;
 			case 3:
-				vertices[i].y = (0f - halfHeight) * num2;
+				vertices[i].y = -halfHeight * progress;
 				break;
 			case 4:
-				vertices[i].x = halfWidth * (1f - num2);
+				vertices[i].x = halfWidth * (1f - progress);
 				break;
 			case 5:
-				vertices[i].x = (0f - halfWidth) * num2;
+				vertices[i].x = -halfWidth * progress;
 				break;
 			case 6:
-				vertices[i].y = (0f - halfHeight) * (1f - num2);
+				vertices[i].y = -halfHeight * (1f - progress);
 				break;
 			case 7:
-				vertices[i].y = halfHeight * num2;
+				vertices[i].y = halfHeight * progress;
 				break;
 			case 8:
-				vertices[i].x = (0f - halfWidth) + halfWidth * num2;
+				vertices[i].x = -halfWidth + halfWidth * progress;
 				break;
 			}
 		}
@@ -64,19 +64,19 @@ public class RectMaskEffectUpdateBToT : RectMaskEffectUpdateSideToSide
 	public RectMaskEffectUpdateBToT(float startTime, float totalTime, float halfHeight, float halfWidth)
 		: base(startTime, totalTime, halfHeight, halfWidth)
 	{
-		arrIndicesFirst = new int[3] { 4, 5, 6 };
-		arrIndicesAfter = new int[6] { 0, 3, 4, 5, 6, 7 };
+		arrIndicesFirst = new int[] { 4, 5, 6 };
+		arrIndicesAfter = new int[] { 0, 3, 4, 5, 6, 7 };
 	}
 
 	public override void UpdateEffect(Mesh mesh)
 	{
 		base.UpdateEffect(mesh);
 		Vector3[] vertices = mesh.vertices;
-		foreach (int num in arrIndices)
+		foreach (int index in arrIndices)
 		{
 			// y runs from -halfHeight at deltaTime 0, through 0 at halfTotalTime, to +halfHeight
 			// at twice that. With halfHeight 50, halfTotalTime 1 and deltaTime 1.5, y is 25.
-			vertices[num].y = (deltaTime - halfTotalTime) / halfTotalTime * halfHeight;
+			vertices[index].y = (deltaTime - halfTotalTime) / halfTotalTime * halfHeight;
 		}
 		mesh.vertices = vertices;
 	}
@@ -86,18 +86,18 @@ public class RectMaskEffectUpdateLToR : RectMaskEffectUpdateSideToSide
 	public RectMaskEffectUpdateLToR(float startTime, float totalTime, float halfHeight, float halfWidth)
 		: base(startTime, totalTime, halfHeight, halfWidth)
 	{
-		arrIndicesFirst = new int[3] { 6, 7, 8 };
-		arrIndicesAfter = new int[7] { 0, 1, 5, 6, 7, 8, 9 };
+		arrIndicesFirst = new int[] { 6, 7, 8 };
+		arrIndicesAfter = new int[] { 0, 1, 5, 6, 7, 8, 9 };
 	}
 
 	public override void UpdateEffect(Mesh mesh)
 	{
 		base.UpdateEffect(mesh);
 		Vector3[] vertices = mesh.vertices;
-		foreach (int num in arrIndices)
+		foreach (int index in arrIndices)
 		{
 			// x runs from -halfWidth to +halfWidth on the same timeline.
-			vertices[num].x = (deltaTime - halfTotalTime) / halfTotalTime * halfWidth;
+			vertices[index].x = (deltaTime - halfTotalTime) / halfTotalTime * halfWidth;
 		}
 		mesh.vertices = vertices;
 	}
@@ -107,18 +107,18 @@ public class RectMaskEffectUpdateRToL : RectMaskEffectUpdateSideToSide
 	public RectMaskEffectUpdateRToL(float startTime, float totalTime, float halfHeight, float halfWidth)
 		: base(startTime, totalTime, halfHeight, halfWidth)
 	{
-		arrIndicesFirst = new int[3] { 2, 3, 4 };
-		arrIndicesAfter = new int[7] { 0, 1, 2, 3, 4, 5, 9 };
+		arrIndicesFirst = new int[] { 2, 3, 4 };
+		arrIndicesAfter = new int[] { 0, 1, 2, 3, 4, 5, 9 };
 	}
 
 	public override void UpdateEffect(Mesh mesh)
 	{
 		base.UpdateEffect(mesh);
 		Vector3[] vertices = mesh.vertices;
-		foreach (int num in arrIndices)
+		foreach (int index in arrIndices)
 		{
 			// Mirrors left-to-right: x runs from +halfWidth down to -halfWidth.
-			vertices[num].x = (halfTotalTime - deltaTime) / halfTotalTime * halfWidth;
+			vertices[index].x = (halfTotalTime - deltaTime) / halfTotalTime * halfWidth;
 		}
 		mesh.vertices = vertices;
 	}
