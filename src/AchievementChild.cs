@@ -63,7 +63,7 @@ public class AchievementChild:GameCtrlBase
         {
             // Alternating row backgrounds: even ids among stage achievements, odd ids among the
             // rest.
-            this["bg"].Set(achievement.id % 2 == 0 ? true : false);
+            this["bg"].Set(achievement.id % 2 == 0);
             this["stars"].Set(true);
             UISprite[] sprites = this["stars"].target.GetComponentsInChildren<UISprite>();
             for (int i = 0; i < sprites.Length; i++)
@@ -83,7 +83,7 @@ public class AchievementChild:GameCtrlBase
         }
         else
         {
-            this["bg"].Set(achievement.id % 2 != 0 ? true : false);
+            this["bg"].Set(achievement.id % 2 != 0);
             this["progress"].Set(true);
             // Float division, so 3 of 10 gives 0.3. A totalnum of 0 yields NaN or infinity rather
             // than an exception.
@@ -93,7 +93,7 @@ public class AchievementChild:GameCtrlBase
         }
         this["title"].Set(achievement.content);
         this["title"].target.GetComponent<UILabel>().color = (achievement.isgain) ? Color.green : Color.white;
-        this["light"].Set(achievement.iscomplete && !achievement.isgain ? true : false);
+        this["light"].Set(achievement.iscomplete && !achievement.isgain);
         switch(achievement.rewardtype)
         {
             case "sp":

@@ -178,10 +178,10 @@ public class MainMapUICtrl : GameCtrlBase
         dymapInfo = LocalDataService.GetDyMapInfoById(levelId);
         // State 2 means locked: the unlock button and gem cost replace the start button and
         // stamina cost.
-        this["start"].Set(dymapInfo.state != 2 ? true : false);
-        this["unlock"].Set(dymapInfo.state != 2 ? false : true);
-        this["vitinfo"].Set(dymapInfo.state != 2 ? true : false);
-        this["diamondinfo"].Set(dymapInfo.state != 2 ? false : true);
+        this["start"].Set(dymapInfo.state != 2);
+        this["unlock"].Set(dymapInfo.state == 2);
+        this["vitinfo"].Set(dymapInfo.state != 2);
+        this["diamondinfo"].Set(dymapInfo.state == 2);
         this["btime"].Set(dymapInfo.btime.ToString());
 
         stmapInfo = LocalDataService.GetStMapInfoById(levelId);
@@ -227,10 +227,10 @@ public class MainMapUICtrl : GameCtrlBase
     {
         dymapInfo = LocalDataService.GetDyMapInfoById(levelId);
         stmapInfo = LocalDataService.GetStMapInfoById(levelId);
-        this["start"].Set(dymapInfo.state != 2 ? true : false);
-        this["unlock"].Set(dymapInfo.state != 2 ? false : true);
-        this["vitinfo"].Set(dymapInfo.state != 2 ? true : false);
-        this["diamondinfo"].Set(dymapInfo.state != 2 ? false : true);
+        this["start"].Set(dymapInfo.state != 2);
+        this["unlock"].Set(dymapInfo.state == 2);
+        this["vitinfo"].Set(dymapInfo.state != 2);
+        this["diamondinfo"].Set(dymapInfo.state == 2);
         this["vitnum"].Set(stmapInfo.vitnum.ToString());
         List<GameObject> gos = new List<GameObject>();
         //添加需要判断的UILabel

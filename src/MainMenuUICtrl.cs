@@ -539,10 +539,10 @@ public class MainMenuUICtrl : GameCtrlBase
 
         if (hasCar != null)//拥有该车
         {
-            this["btn_plus"].Set(hasCar.star == 9 ? false : true);
+            this["btn_plus"].Set(hasCar.star != 9);
             this["btn_buycar"].Set(false);
             this["btn_compose"].Set(true);
-            this["btn_compose"].target.GetComponent<UIButton>().isEnabled = hasCar.star == 9 ? false : true;
+            this["btn_compose"].target.GetComponent<UIButton>().isEnabled = hasCar.star != 9;
             this["lock"].Set(false);
             this["btn_openurl"].Set(false);
 
@@ -923,8 +923,8 @@ public class MainMenuUICtrl : GameCtrlBase
 
         this["carlevel"].Set(string.Format(" {0}", hasCar.star.ToString()));
 
-        this["btn_plus"].Set(hasCar.star == 9 ? false : true);
-        this["btn_compose"].target.GetComponent<UIButton>().isEnabled = hasCar.star == 9 ? false : true;
+        this["btn_plus"].Set(hasCar.star != 9);
+        this["btn_compose"].target.GetComponent<UIButton>().isEnabled = hasCar.star != 9;
     }
 
     public void LockDisappearAnim()
