@@ -58,10 +58,10 @@ public class InputBoxCtrl : GameCtrlBase
     /// </summary>
     public void OnExchanged(string text)
     {
-        var Temp = MiniJSON.Json.Deserialize(text) as Dictionary<string, object>;
-        var list = Temp["dataList"] as List<object>;
-        var _temp = list[0] as Dictionary<string, object>;
-        int equipmentId = int.Parse(_temp["equipmentId"].ToString());
+        var reply = MiniJSON.Json.Deserialize(text) as Dictionary<string, object>;
+        var list = reply["dataList"] as List<object>;
+        var entry = list[0] as Dictionary<string, object>;
+        int equipmentId = int.Parse(entry["equipmentId"].ToString());
 
         if (equipmentId == 15)
         {

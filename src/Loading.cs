@@ -26,8 +26,8 @@ public class Loading : GameCtrlBase
 
         // Random.Range with ints excludes the maximum, so the index runs from 0 to 6 for seven
         // tips.
-        int mmb = Random.Range(0, tips.Length);
-        this["tips"].Set(string.Format("tips : {0}", tips[mmb]));
+        int tipIndex = Random.Range(0, tips.Length);
+        this["tips"].Set(string.Format("tips : {0}", tips[tipIndex]));
 
         StartCoroutine(LoadingScene());
     }
