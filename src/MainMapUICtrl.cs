@@ -11,7 +11,7 @@ public class MainMapUICtrl : GameCtrlBase
     public static MainMapUICtrl instance;
     /// <summary>
     /// One row per stage, in creation order, filled by MapChildLevel.OpenMapChildCtrl and cleared
-    /// by InitiaMapLevel. SelectLevel reads entry id - 2 for a stage, so rows must be added in id
+    /// by InitMapLevel. SelectLevel reads entry id - 2 for a stage, so rows must be added in id
     /// order, starting from the second StMapInfo entry.
     /// </summary>
     public static List<GameObject> mapnames = new List<GameObject>();
@@ -31,13 +31,13 @@ public class MainMapUICtrl : GameCtrlBase
     /// <summary>
     /// onClose is assigned before Init so the callback is in place when the base Init runs.
     /// </summary>
-    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onPurchesd)
+    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onClose)
     {
         GameObject obj = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMapUI/MainMapUIPanel"));
         obj.name = "MainMapUIPanel";
         //获取panel上的脚本
         MainMapUICtrl ctrl = obj.GetComponent<MainMapUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
         return obj;
     }
@@ -57,7 +57,7 @@ public class MainMapUICtrl : GameCtrlBase
         }
         // The coroutine runs synchronously up to its first yield. By the time it returns, the rows
         // exist and levelId equals selectmapId, which the tween and ZoomRatio below rely on.
-        StartCoroutine(InitiaMapLevel());
+        StartCoroutine(InitMapLevel());
         OpenMainMapUI();
         ZoomRatio();
         TweenPosition tp = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
@@ -315,15 +315,14 @@ public class MainMapUICtrl : GameCtrlBase
     //将Bancday转换为秒数
     int ReturnBancTime(string times)
     {
-        int h = int.Parse(times.Substring(0, 2));
-        int e = int.Parse(times.Substring(3, 2));
-        int m = int.Parse(times.Substring(6, 3));
-        int totalTime = h * 60 * 60 + e * 60 + m;
-        return totalTime;
+        int hours = int.Parse(times.Substring(0, 2));
+        int minutes = int.Parse(times.Substring(3, 2));
+        int seconds = int.Parse(times.Substring(6, 3));
+        return hours * 60 * 60 + minutes * 60 + seconds;
     }
 
     //设置关卡信息
-    IEnumerator InitiaMapLevel()
+    IEnumerator InitMapLevel()
     {
         mapnames.Clear();
         if (this["maprank"].target.transform.childCount > 0)
@@ -336,11 +335,11 @@ public class MainMapUICtrl : GameCtrlBase
                 Destroy(go);
             }
         }
-        StMapInfo[] rankCount = LocalDataService.GetAllStMapInfo();
+        StMapInfo[] stMapInfos = LocalDataService.GetAllStMapInfo();
         // Entry 0 is skipped, so one row is created for each remaining StMapInfo.
-        for (int i = 0; i < rankCount.Length - 1; i++)
+        for (int i = 0; i < stMapInfos.Length - 1; i++)
         {
-            MapChildLevel.OpenMapChildCtrl(this["maprank"].target.gameObject, rankCount[i + 1], SelectLevel);
+            MapChildLevel.OpenMapChildCtrl(this["maprank"].target.gameObject, stMapInfos[i + 1], SelectLevel);
         }
 
         // MapChildLevel.Init has just set selectmapId to the row whose state is 1.
@@ -398,7 +397,7 @@ public class MainMapUICtrl : GameCtrlBase
     {
         // Records the current id before the row list is rebuilt.
         mapId = levelId;
-        StartCoroutine(InitiaMapLevel());
+        StartCoroutine(InitMapLevel());
         yield return new WaitForSeconds(0.2f);
         // Resets the row grid's position after the 0.2 s rebuild delay.
         this["maprank"].target.transform.localPosition = new Vector3(0f, -7.4f, 0);
