@@ -56,9 +56,9 @@ public class MainMenuUICtrl : GameCtrlBase
     {
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/MainMenuUIPanel"));
         go.name = "MainMenuUIPanel";
-        MainMenuUICtrl MainMenuUICtrl = go.GetComponent<MainMenuUICtrl>();
+        MainMenuUICtrl ctrl = go.GetComponent<MainMenuUICtrl>();
         UIManager.panels.Add(go);
-        MainMenuUICtrl.Init();
+        ctrl.Init();
         return go;
     }
 
@@ -826,41 +826,41 @@ public class MainMenuUICtrl : GameCtrlBase
         this["recommended1"].Set(false);
         this["recommended2"].Set(false);
 
-        // index keeps its previous value if quality is not one of S/A/B/C.
+        // qualityIndex keeps its previous value if quality is not one of S/A/B/C.
         if (car.quality == "S")
         {
-            index = 0;
+            qualityIndex = 0;
         }
         else if (car.quality == "A")
         {
-            index = 1;
+            qualityIndex = 1;
         }
         else if (car.quality == "B")
         {
-            index = 2;
+            qualityIndex = 2;
         }
         else if (car.quality == "C")
         {
-            index = 3;
+            qualityIndex = 3;
         }
 
         // The star bands are 0-2 for band 0, 3-5 for band 1, 6-7 for band 2, and 8 or more for
         // band 3. This must run before star is changed below.
         if (hasCar.star < 3)
         {
-            lstarNum = 0;
+            starBand = 0;
         }
         else if (hasCar.star < 6)
         {
-            lstarNum = 1;
+            starBand = 1;
         }
         else if (hasCar.star < 8)
         {
-            lstarNum = 2;
+            starBand = 2;
         }
         else
         {
-            lstarNum = 3;
+            starBand = 3;
         }
 
         hasCar.st_id = car.id;
@@ -869,9 +869,9 @@ public class MainMenuUICtrl : GameCtrlBase
         hasCar.star = num == 0 ? 0 : hasCar.star + 1;
         // Growth is read from the band of the star count before the increment. Example: an A car
         // at star 4 (band 1) gains 8 speed, 36 hp and 20 mana.
-        hasCar.speed = num == 0 ? car.speed : hasCar.speed + Mathf.CeilToInt(data[index][0][lstarNum]);
-        hasCar.hp = num == 0 ? car.hp : hasCar.hp + Mathf.CeilToInt(data[index][1][lstarNum]);
-        hasCar.mana = num == 0 ? car.mana : hasCar.mana + Mathf.CeilToInt(data[index][2][lstarNum]);
+        hasCar.speed = num == 0 ? car.speed : hasCar.speed + Mathf.CeilToInt(data[qualityIndex][0][starBand]);
+        hasCar.hp = num == 0 ? car.hp : hasCar.hp + Mathf.CeilToInt(data[qualityIndex][1][starBand]);
+        hasCar.mana = num == 0 ? car.mana : hasCar.mana + Mathf.CeilToInt(data[qualityIndex][2][starBand]);
         hasCar.color = num == 0 ? 0 : hasCar.color;
         hasCar.turto = car.turto;
         hasCar.smart = car.smart;
@@ -948,8 +948,8 @@ public class MainMenuUICtrl : GameCtrlBase
     public GameObject curCar;
     private int lastId;
 
-    private int index;
-    private int lstarNum;
+    private int qualityIndex;
+    private int starBand;
 
     public void LeftArrow()
     {

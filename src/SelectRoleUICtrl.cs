@@ -33,7 +33,7 @@ public class SelectRoleUICtrl: GameCtrlBase {
         lroleId = 1;
         roleInfo = LocalDataService.GetStRoleById(2);
         UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
-        this["rolename"].Set(names[1].ToString());
+        this["rolename"].Set(names[1]);
         UpdateRoleInfo();
         base.Init();
     }
@@ -47,7 +47,7 @@ public class SelectRoleUICtrl: GameCtrlBase {
         if(lroleId != int.Parse(name)) {
             roleInfo = LocalDataService.GetStRoleById(int.Parse(name) + 1);
             roleId = int.Parse(name);
-            this["rolename"].Set(names[int.Parse(name)].ToString());
+            this["rolename"].Set(names[int.Parse(name)]);
             this["type0"].Set(string.Format("type{0}", roleId));
             //选择角色时播放相应角色语音
             if(roleId + 1 == 2) {
