@@ -18,12 +18,12 @@ public class SelectRoleUICtrl: GameCtrlBase {
     private string[] bname = { "极速", "狂野", "超级", "闪电", "神秘", "永恒", "闪耀", "星光", "无敌", "机智" };
     private string[] lname = { "天才", "STAR", "战神", "雷蛇", "塞纳", "女巫", "土豪", "BOSS", "少年", "大块头" };
     public static GameObject OpenSelectRoleUICtrl(GameObject parent) {
-        GameObject SelectRoleUI = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/SelectRoleUIpanel"));
-        SelectRoleUI.name = "SelectRoleUIPanel";
+        GameObject panel = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/SelectRoleUIpanel"));
+        panel.name = "SelectRoleUIPanel";
 
-        SelectRoleUICtrl sel = SelectRoleUI.GetComponent<SelectRoleUICtrl>();
-        sel.Init();
-        return SelectRoleUI;
+        SelectRoleUICtrl ctrl = panel.GetComponent<SelectRoleUICtrl>();
+        ctrl.Init();
+        return panel;
     }
     /// <summary>
     /// The default selection is slot 1, which is role id 2, matching names[1] and GetStRoleById(2).
@@ -85,9 +85,9 @@ public class SelectRoleUICtrl: GameCtrlBase {
     public void RandomTeamName() {
         // Random.Range with ints excludes its upper bound, so 0..9 matches both ten-entry arrays
         // and gives 100 possible names.
-        int oneBoy = UnityEngine.Random.Range(0, 10);
-        int oneGirl = UnityEngine.Random.Range(0, 10);
-        this["teamname"].Set(string.Format("{0}{1}", bname[oneBoy], lname[oneGirl]));
+        int firstIndex = UnityEngine.Random.Range(0, 10);
+        int secondIndex = UnityEngine.Random.Range(0, 10);
+        this["teamname"].Set(string.Format("{0}{1}", bname[firstIndex], lname[secondIndex]));
     }
     public void ConfirmRoleMan() {
         GameAudioManager.PlayAudio("ui_button");

@@ -15,17 +15,17 @@ public class SetChild: GameCtrlBase {
     private int sound;
     private int music;
     public static GameObject OpenSetChildCtrl(GameObject parent) {
-        GameObject SetChildPane = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/SetChild"));
-        SetChildPane.name = "SetChild";
-        SetChild mSetChildPane = SetChildPane.GetComponent<SetChild>();
-        mSetChildPane.Init();
-        return SetChildPane;
+        GameObject panel = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/SetChild"));
+        panel.name = "SetChild";
+        SetChild ctrl = panel.GetComponent<SetChild>();
+        ctrl.Init();
+        return panel;
     }
     protected override void Init() {
         instance = this;
         lastHit = "0";
         // This grey marks the selected tab, and the darker 0.15 grey marks the unselected ones.
-        this["btn_0"].target.GetComponent<UISprite>().color = new UnityEngine.Color(0.47058824f, 0.47058824f, 0.47058824f);
+        this["btn_0"].target.GetComponent<UISprite>().color = new Color(0.47058824f, 0.47058824f, 0.47058824f);
         this["btns0"].Set(UIManager.SoundLock ? "on" : "off");
         // A local value of 0 means the lock is set and the button shows "on". A value of 1 means
         // the lock is clear and it shows "off".
@@ -39,9 +39,9 @@ public class SetChild: GameCtrlBase {
         // Switching tabs darkens the old tab button, highlights the new one and swaps the visible
         // item panels.
         if(name.Substring(4, 1) != lastHit) {//列表显示转换
-            this[string.Format("btn_{0}", lastHit)].target.GetComponent<UISprite>().color = new UnityEngine.Color(0.15294118f, 0.15294118f, 0.15294118f);
+            this[string.Format("btn_{0}", lastHit)].target.GetComponent<UISprite>().color = new Color(0.15294118f, 0.15294118f, 0.15294118f);
             this[string.Format("btn_{0}", lastHit)].Set(1);
-            this[string.Format("btn_{0}", name.Substring(4, 1))].target.GetComponent<UISprite>().color = new UnityEngine.Color(0.47058824f, 0.47058824f, 0.47058824f);
+            this[string.Format("btn_{0}", name.Substring(4, 1))].target.GetComponent<UISprite>().color = new Color(0.47058824f, 0.47058824f, 0.47058824f);
             this[string.Format("btn_{0}", name.Substring(4, 1))].Set(2);
             this[string.Format("item{0}", name.Substring(4, 1))].Set(true);
             this[string.Format("item{0}", lastHit)].Set(false);
