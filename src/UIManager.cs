@@ -15,7 +15,7 @@ public class UIManager : GameCtrlBase
     public static GameObject curPanel;
 
 	public static float screenwidth = 0.0f;
-	public static float screenhigth = 0.0f;
+	public static float screenheight = 0.0f;
 
     public static Action OnMusicLockChange = null;
 
@@ -23,7 +23,7 @@ public class UIManager : GameCtrlBase
 
     public GameObject ui;
 
-    private DateTime dt1;
+    private DateTime spTime;
 
     /// <summary>
     /// Seconds left until the next +1 stamina tick. The first tick comes after 60 seconds, later
@@ -72,7 +72,7 @@ public class UIManager : GameCtrlBase
 		
 		// Screen size is captured before AdaptUI, which scales from these values.
 		screenwidth = Screen.width;
-		screenhigth = Screen.height;
+		screenheight = Screen.height;
 		
     	AdaptUI();
     }
@@ -113,14 +113,14 @@ public class UIManager : GameCtrlBase
         {
             // sptime is written with DateTime.Now.ToString() on quit and parsed here with the same
             // current culture. An empty value means no offline gain.
-            dt1 = Convert.ToDateTime(playerInfo.sptime);
+            spTime = Convert.ToDateTime(playerInfo.sptime);
         }
         else
         {
-            dt1 = DateTime.Now;
+            spTime = DateTime.Now;
         }
         // One point for each whole minute offline. For example, 2h10m gives 130.
-        rewardSp = (int)DateTime.Now.Subtract(dt1).TotalMinutes;
+        rewardSp = (int)DateTime.Now.Subtract(spTime).TotalMinutes;
         if (rewardSp > 0 && playerInfo.sp < 99)
         {
             if (rewardSp + playerInfo.sp > 99)
@@ -336,6 +336,6 @@ public class UIManager : GameCtrlBase
     {
     	// The layout is authored for 1280x720. A 1920x1080 screen gives a scale of (1.5, 1.5, 1),
     	// and other aspect ratios stretch unevenly.
-    	ui.transform.localScale = new Vector3(screenwidth / 1280, screenhigth / 720, 1);
+    	ui.transform.localScale = new Vector3(screenwidth / 1280, screenheight / 720, 1);
     }
 }
