@@ -10,7 +10,7 @@ public class AchievementBox : GameCtrlBase
     /// </summary>
     public static bool isShow = false;
     private Achievement achievement;
-    public static UnityEngine.GameObject OpenAchievementBox(GameObject _parent, Action _onClose, Achievement _achievement)
+    public static GameObject OpenAchievementBox(GameObject _parent, Action _onClose, Achievement _achievement)
     {
         GameObject obj = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/AchievementBox"));
         obj.name = "AchievementBox";

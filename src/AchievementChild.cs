@@ -9,7 +9,7 @@ public class AchievementChild:GameCtrlBase
 {
     private Achievement achievement;
     private Action onGain;
-    public static UnityEngine.GameObject OpenAchievementChild(GameObject _parent, Achievement _achievement, Action _onGain)
+    public static GameObject OpenAchievementChild(GameObject _parent, Achievement _achievement, Action _onGain)
     {
         GameObject obj = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/AchievementChild"));
         // The name prefix groups rows: 0 claimable, 1 in progress, 2 claimed, followed by the id

@@ -8,7 +8,7 @@ public class MapChildLevel : GameCtrlBase
 {
     private StMapInfo mapInfo;
     private Action<string> selectLevel;
-    public static UnityEngine.GameObject OpenMapChildCtrl(GameObject parent, StMapInfo _mapInfo, Action<string> _selectLevel)
+    public static GameObject OpenMapChildCtrl(GameObject parent, StMapInfo _mapInfo, Action<string> _selectLevel)
     {
         GameObject obj = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMapUI/MapChild"));
         MapChildLevel ctrl = obj.GetComponent<MapChildLevel>();

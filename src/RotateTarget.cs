@@ -26,7 +26,7 @@ public class RotateTarget : MonoBehaviour {
     void Update() {
         // Rotation, including the drift, freezes whenever the last NGUI hit is not the car
         // collider, because the early return skips the decay below.
-        if(UICamera.lastHit.collider == null || !(UICamera.lastHit.collider).name.Equals("carBoxCollider")) {
+        if(UICamera.lastHit.collider == null || !UICamera.lastHit.collider.name.Equals("carBoxCollider")) {
             return;
         }
         if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved) {
@@ -61,7 +61,7 @@ public class RotateTarget : MonoBehaviour {
         }
         // Yaw turns around the target's up axis, and pitch turns around this transform's own right
         // axis.
-        transform.RotateAround(rotTarget.transform.position, rotTarget.transform.up, Time.deltaTime * currentXSpeed);
-        transform.RotateAround(rotTarget.transform.position, transform.right, Time.deltaTime * currentYSpeed);
+        transform.RotateAround(rotTarget.position, rotTarget.up, Time.deltaTime * currentXSpeed);
+        transform.RotateAround(rotTarget.position, transform.right, Time.deltaTime * currentYSpeed);
     }
 }
