@@ -21,9 +21,9 @@ public class AchievementManager : GameCtrlBase
     {
         GameObject panel = NGUITools.AddChild(_parent, Resources.Load<GameObject>("MainMenuUI/AchievementPanel"));
         panel.name = "AchievementPanel";
-        AchievementManager _achievePanel = panel.GetComponent<AchievementManager>();
-        _achievePanel.onClose = _onClose;
-        _achievePanel.Init();
+        AchievementManager ctrl = panel.GetComponent<AchievementManager>();
+        ctrl.onClose = _onClose;
+        ctrl.Init();
         return panel;
     }
 

@@ -6,7 +6,7 @@ public class RankUpManager : GameCtrlBase
 {
     StMileageRank myMileRank;
     StMileageRank enemyMileRank;
-    Func<GameObject, SettlementData, GameObject> tempDismiss;
+    Func<GameObject, SettlementData, GameObject> openNext;
 
     public static GameObject OpenRankUpPanel(GameObject _parent, StMileageRank _myMileRank, StMileageRank _enemyMileRank, Func<GameObject, SettlementData, GameObject> _onDismiss)
     {
@@ -15,7 +15,7 @@ public class RankUpManager : GameCtrlBase
         RankUpManager ctrl = ui.GetComponent<RankUpManager>();
         ctrl.myMileRank = _myMileRank;
         ctrl.enemyMileRank = _enemyMileRank;
-        ctrl.tempDismiss = _onDismiss;
+        ctrl.openNext = _onDismiss;
         ctrl.Init();
         return ui;
     }
@@ -52,7 +52,7 @@ public class RankUpManager : GameCtrlBase
         this["myrank"].Set("NO." + myMileRank.rank);
 
         yield return new WaitForSeconds(1);
-        tempDismiss(GameManager.instance["uiroot"].target.gameObject, RaceManager.instance.sd);
+        openNext(GameManager.instance["uiroot"].target.gameObject, RaceManager.instance.sd);
         Close();
     }
 }
