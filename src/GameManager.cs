@@ -240,9 +240,9 @@ public class GameManager : GameCtrlBase
             enemyInfo = Tools.ParseEnemyInfo(enemyInfoArray[i]);
             enemyInfos.Add(enemyInfo);
             // The first rival always rushes; others rush only when their type code is "B".
-            isRush = enemyInfo[0].Equals("B") || i == 0 ? true : false;
+            isRush = enemyInfo[0].Equals("B") || i == 0;
             // Nitrogen needs both type "N" and the first slot, so later "N" rivals never get it.
-            isNitrogen = enemyInfo[0].Equals("N") && i == 0 ? true : false;
+            isNitrogen = enemyInfo[0].Equals("N") && i == 0;
             car = Tools.LoadDataObject(this["carroot"].target.gameObject, DataType.Car, string.Format("Car{0}", enemyInfo[2]));
             car.transform.localScale = Vector3.one * 2f;
             car.name = "CarAI";

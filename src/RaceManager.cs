@@ -234,20 +234,20 @@ public class RaceManager : MonoBehaviour
         switch (GameManager.gameType)
         {
             case GameManager.GameType.Chase:
-                target = (GameManager.currentCar.rank == 1) ? true : false;
+                target = GameManager.currentCar.rank == 1;
                 break;
             case GameManager.GameType.Racing:
-                target = (GameManager.currentCar.rank <= 3) ? true : false;
+                target = GameManager.currentCar.rank <= 3;
                 break;
             case GameManager.GameType.Crash:
                 // Crash mode passes only with at least 30 items hit within the time limit.
-                target = (GameManager.playerCrashItemNum >= 30 && totalTime <= GameManager.timeLimit) ? true : false;
+                target = GameManager.playerCrashItemNum >= 30 && totalTime <= GameManager.timeLimit;
                 break;
             case GameManager.GameType.KnockOut:
-                target = (!GameManager.currentCar.isKnockOut) ? true : false;
+                target = !GameManager.currentCar.isKnockOut;
                 break;
             case GameManager.GameType.TimeLimit:
-                target = (totalTime <= GameManager.timeLimit) ? true : false;
+                target = totalTime <= GameManager.timeLimit;
                 break;
         }
     }
@@ -262,7 +262,7 @@ public class RaceManager : MonoBehaviour
         {
             // Star targets are stored as time strings parsed to milliseconds, so they are divided
             // by 1000 to compare with totalTime in seconds.
-            target1 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target1) / 1000f ? true : false;
+            target1 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target1) / 1000f;
         }
     }
 
@@ -270,11 +270,11 @@ public class RaceManager : MonoBehaviour
     {
         if (GameManager.gameType == GameManager.GameType.KnockOut)
         {
-            target2 = (no1Num >= 2) ? true : false;
+            target2 = no1Num >= 2;
         }
         else
         {
-            target2 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target2) / 1000f ? true : false;
+            target2 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target2) / 1000f;
         }
     }
 
@@ -282,11 +282,11 @@ public class RaceManager : MonoBehaviour
     {
         if (GameManager.gameType == GameManager.GameType.KnockOut)
         {
-            target3 = (no1Num >= 3) ? true : false;
+            target3 = no1Num >= 3;
         }
         else
         {
-            target3 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target3) / 1000f ? true : false;
+            target3 = totalTime <= Tools.ParseStringToTime(GameManager.stMapInfo.target3) / 1000f;
         }
     }
     #endregion
