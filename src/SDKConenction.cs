@@ -95,10 +95,6 @@ public class SDKConenction : MonoBehaviour, EventListener {
     public static bool onceOpen = false;
     public static int index;
 
-    static System.Action gw;
-    static System.Action gx;
-    static System.Action gy;
-
     public void DataCallBack(string data)
     {
         if (isOpen) return;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 /// <summary>
 /// The settings panel. Button names carry a digit at index 4, for example "btn_1" gives "1".
@@ -10,8 +9,6 @@ public class SetChild: GameCtrlBase {
     /// Holds the digit of the active tab and starts at "0".
     /// </summary>
     private string lastHit;
-    private static Dictionary<string, int> gn;
-    private static Dictionary<string, int> gp;
     private int sound;
     private int music;
     public static GameObject OpenSetChildCtrl(GameObject parent) {
